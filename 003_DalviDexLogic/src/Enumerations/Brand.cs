@@ -1,0 +1,18 @@
+namespace DalviDex.Logic.Enumerations
+{
+    /// <summary>
+    /// Enumerador para clasificar las marcas de las tiendas.
+    /// </summary>
+    public enum Brand
+    {
+        /// <summary>
+        /// Zalvenex is 0, so an unset Brand reads as Zalvenex.
+        /// </summary>
+        Zalvenex = 0,
+
+        /// <summary>
+        /// Marca Carulla.
+        /// </summary>
+        Carulla = 1
+    }
+}
