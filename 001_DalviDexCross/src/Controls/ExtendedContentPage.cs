@@ -4,7 +4,7 @@ using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.Contracts.ViewModels.Filters;
 using DalviDex.Logic.Entities.Resources;
 using DalviDex.Logic.Entities.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Xamarin.Forms;
 
 namespace DalviDex.Cross.Controls

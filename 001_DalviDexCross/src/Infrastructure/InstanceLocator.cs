@@ -13,7 +13,7 @@ using IDialogService = DalviDex.Shared.Services.Contracts.IDialogService;
 
 namespace DalviDex.Cross.Infrastructure
 {
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     /// <summary>
     /// Builds the Autofac container once and exposes view models and services as properties, each
     /// resolved through ServiceLocator.Current on every read, so the lifetime set at registration

@@ -2,7 +2,7 @@ using DalviDex.Cross.Controls;
 using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.Entities.Resources;
 using DalviDex.Logic.Entities.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

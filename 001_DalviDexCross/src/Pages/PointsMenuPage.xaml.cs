@@ -1,7 +1,7 @@
 using DalviDex.Cross.Controls;
 using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.Entities.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Xamarin.Forms;
 
 namespace DalviDex.Cross.Pages

@@ -1,7 +1,7 @@
 using DalviDex.Cross.Pages;
 using DalviDex.Logic.Contracts.Services;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 

@@ -4,7 +4,7 @@ using DalviDex.Logic.Models;
 using DalviDex.Logic.Models.Containers;
 using DalviDex.Logic.Models.Responses;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Net;
 using System.Net.Http;

@@ -2,7 +2,7 @@ using System;
 using DalviDex.Shared.Services.Contracts;
 using PCLCrypto;
 using System.Text;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace DalviDex.Logic.Services
 {

@@ -1,5 +1,5 @@
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Threading.Tasks;
 
 namespace DalviDex.Logic.Services

@@ -2,9 +2,8 @@ using DalviDex.Logic.Contracts.Services;
 using DalviDex.Logic.Models;
 using DalviDex.Logic.ViewModels.Domain;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
-using SQLite.Net;
-using SQLite.Net.Async;
+using CommonServiceLocator;
+using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -36,10 +35,7 @@ namespace DalviDex.Logic.Services
 
             dbConnectionService = ServiceLocator.Current.GetInstance<IDbConnectionService>();
 
-            // The async connection asks for its underlying connection through this delegate rather
-            // than holding one opened here.
-            Func<SQLiteConnectionWithLock> getConnection = () => dbConnectionService.GetConnection();
-            database = new SQLiteAsyncConnection(getConnection);
+            database = new SQLiteAsyncConnection(dbConnectionService.GetConnection());
         }
         #endregion
 

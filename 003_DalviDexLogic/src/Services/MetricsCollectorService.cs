@@ -1,7 +1,7 @@
 using DalviDex.Logic.Contracts.Services;
 using DalviDex.Logic.Enumerations;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,7 @@ using DalviDex.Logic.Contracts.Services;
 using DalviDex.Logic.Models;
 using DalviDex.Logic.Models.Responses;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -2,7 +2,7 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using DalviDex.Logic.Contracts.Services;
 using DalviDex.Logic.Contracts.ViewModels;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace DalviDex.Logic.ViewModels.Domain
 {

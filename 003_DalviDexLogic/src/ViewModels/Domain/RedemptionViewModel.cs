@@ -12,7 +12,7 @@ using DalviDex.Logic.Helpers;
 using DalviDex.Logic.Messages;
 using DalviDex.Shared.Infrastructure.Validation;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace DalviDex.Logic.ViewModels.Domain
 {

@@ -4,7 +4,7 @@ using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.Enumerations;
 using DalviDex.Logic.Models;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Windows.Input;
 using System;
 

@@ -4,7 +4,7 @@ using GalaSoft.MvvmLight.Command;
 using DalviDex.Logic.Contracts.Services;
 using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.Enumerations;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace DalviDex.Logic.ViewModels.Domain
 {

@@ -4,7 +4,7 @@ using System;
 using Newtonsoft.Json;
 using DalviDex.Shared.Services.Contracts;
 using DalviDex.Logic.Helpers;
-using SQLite.Net.Attributes;
+using SQLite;
 using DalviDex.Logic.Contracts.Services;
 
 namespace DalviDex.Logic.ViewModels.Domain

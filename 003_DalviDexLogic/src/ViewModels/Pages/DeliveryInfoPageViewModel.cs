@@ -15,7 +15,7 @@ using DalviDex.Logic.Helpers;
 using DalviDex.Logic.Models;
 using DalviDex.Logic.ViewModels.Domain;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ using DalviDex.Logic.Models.Responses;
 using DalviDex.Logic.ViewModels.Domain;
 using DalviDex.Logic.ViewModels.Views;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace DalviDex.Logic.ViewModels.Pages
 {

@@ -11,7 +11,7 @@ using DalviDex.Logic.Enumerations;
 using DalviDex.Logic.Helpers;
 using DalviDex.Logic.ViewModels.Domain;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace DalviDex.Logic.ViewModels.Pages
 {

@@ -7,7 +7,7 @@ namespace DalviDex.Logic.ViewModels.Pages
     using Enumerations;
     using GalaSoft.MvvmLight.Command;
     using DalviDex.Shared.Services.Contracts;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     /// <summary>
     /// ServiceClientPageViewModel is the viewmodel related to the ServiceClientPage 

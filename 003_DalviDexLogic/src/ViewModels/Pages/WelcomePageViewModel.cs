@@ -3,7 +3,7 @@ using DalviDex.Logic.Contracts.Services;
 using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.ViewModels.Domain;
 using DalviDex.Shared.Services.Contracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 
