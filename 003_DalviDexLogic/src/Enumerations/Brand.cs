@@ -6,13 +6,13 @@ namespace DalviDex.Logic.Enumerations
     public enum Brand
     {
         /// <summary>
-        /// Zalvenex is 0, so an unset Brand reads as Zalvenex.
+        /// Exito is 0, so an unset Brand reads as Exito.
         /// </summary>
-        Zalvenex = 0,
+        Exito = 0,
 
         /// <summary>
-        /// Marca Carulla.
+        /// Marca Melrania.
         /// </summary>
-        Carulla = 1
+        Melrania = 1
     }
 }

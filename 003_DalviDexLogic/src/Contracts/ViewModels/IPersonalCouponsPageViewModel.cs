@@ -1,7 +1,7 @@
 namespace DalviDex.Logic.Contracts.ViewModels
 {
     using System.Threading.Tasks;
-    using ViewModels.Domain;
+    using DalviDex.Logic.ViewModels.Domain;
     using System.IO;
 
     /// <summary>

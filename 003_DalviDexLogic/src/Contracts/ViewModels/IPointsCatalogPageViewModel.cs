@@ -1,6 +1,6 @@
 namespace DalviDex.Logic.Contracts.ViewModels
 {
-    using ViewModels.Domain;
+    using DalviDex.Logic.ViewModels.Domain;
 
     /// <summary>
     /// Interface que define las propiedades y métodos disponibles para mostrar el

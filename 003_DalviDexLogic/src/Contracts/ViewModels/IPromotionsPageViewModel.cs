@@ -1,7 +1,7 @@
 namespace DalviDex.Logic.Contracts.ViewModels
 {
     using System.Collections.ObjectModel;
-    using ViewModels.Domain;
+    using DalviDex.Logic.ViewModels.Domain;
     using System.Threading.Tasks;
 
     /// <summary>

@@ -188,7 +188,7 @@ namespace DalviDex.Logic.ViewModels.Pages
                 this.Set(ref this.selectedDocumentType, value, false);
                 if (value != null)
                 {
-                    // Copied into the user so validation can check it against DocumentType.Select;
+                    // Copied into the user so validation can check it against DocumentType.None;
                     // a null selection leaves the previous type.
                     this.User.DocumentType = value.Type;
                 }
@@ -301,7 +301,7 @@ namespace DalviDex.Logic.ViewModels.Pages
             {
                 this.IsDocumentEmpty = true;
             }
-            if (User.DocumentType == DocumentType.Select)
+            if (User.DocumentType == DocumentType.None)
             {
                 this.IsDocumentTypeSelectetd = true;
             }

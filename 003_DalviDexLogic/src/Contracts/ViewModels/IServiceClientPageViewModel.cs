@@ -1,0 +1,10 @@
+namespace DalviDex.Logic.Contracts.ViewModels
+{
+    /// <summary>
+    /// Contract between the view and the view model for the customer service page. The page binds to the
+    /// view model's own commands and properties; no code calls a member through this contract.
+    /// </summary>
+    public interface IServiceClientPageViewModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalviDex.Shared.Services.Contracts
+{
+    /// <summary>
+    /// Servicio de redes sociales del dispositivo
+    /// </summary>
+    public interface ISocialService
+    {
+    }
+}

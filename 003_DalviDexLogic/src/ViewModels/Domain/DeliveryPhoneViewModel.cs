@@ -1,0 +1,18 @@
+namespace DalviDex.Logic.ViewModels.Domain
+{
+    /// <summary>
+    /// This class keep a delivery phone line of a city
+    /// </summary>
+    public class DeliveryPhoneViewModel
+    {
+        public string City { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public override string ToString()
+        {
+            // A picker that displays the item by its string shows City.
+            return City;
+        }
+    }
+}
