@@ -17,23 +17,23 @@ namespace DalviDex.Cross.Extensions
         {
             switch (barcodeType)
             {
-                case BarcodeType.AZTEC:
+                case BarcodeType.Aztec:
                     return BarcodeFormat.AZTEC;
-                case BarcodeType.CODE_128:
+                case BarcodeType.Code128:
                     return BarcodeFormat.CODE_128;
-                case BarcodeType.CODE_39:
+                case BarcodeType.Code39:
                     return BarcodeFormat.CODE_39;
-                case BarcodeType.CODE_93:
+                case BarcodeType.Code93:
                     return BarcodeFormat.CODE_93;
-                case BarcodeType.EAN_13:
+                case BarcodeType.EAN13:
                     return BarcodeFormat.EAN_13;
-                case BarcodeType.EAN_8:
+                case BarcodeType.EAN8:
                     return BarcodeFormat.EAN_8;
-                case BarcodeType.PDF_417:
+                case BarcodeType.PDF417:
                     return BarcodeFormat.PDF_417;
-                case BarcodeType.QR_CODE:
+                case BarcodeType.QR:
                     return BarcodeFormat.QR_CODE;
-                case BarcodeType.UPC_E:
+                case BarcodeType.UPCE:
                     return BarcodeFormat.UPC_E;
                 default:
                     return BarcodeFormat.CODE_128;

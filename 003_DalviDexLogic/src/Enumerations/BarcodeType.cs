@@ -16,18 +16,6 @@ namespace DalviDex.Logic.Enumerations
 		EAN8 = 6,
 		PDF417 = 7,
 		QR = 8,
-		UPCE = 9,
-		/// <summary>
-		/// The same values under the ZXing names the barcode rendering uses.
-		/// </summary>
-		AZTEC = Aztec,
-		CODE_128 = Code128,
-		CODE_39 = Code39,
-		CODE_93 = Code93,
-		EAN_13 = EAN13,
-		EAN_8 = EAN8,
-		PDF_417 = PDF417,
-		QR_CODE = QR,
-		UPC_E = UPCE
+		UPCE = 9
 	}
 }
