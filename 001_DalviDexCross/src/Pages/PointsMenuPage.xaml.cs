@@ -1,6 +1,7 @@
 using DalviDex.Cross.Controls;
 using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.Entities.Services;
+using DalviDex.Logic.ViewModels.Domain;
 using CommonServiceLocator;
 using Xamarin.Forms;
 
@@ -14,6 +15,12 @@ namespace DalviDex.Cross.Pages
 		public PointsMenuPage()
 		{
 			InitializeComponent();
+		}
+
+		void OnOptionTapped(object sender, ItemTappedEventArgs e)
+		{
+			((ListView)sender).SelectedItem = null;
+			((MenuItemViewModel)e.Item).NavigateCommand.Execute(null);
 		}
 	}
 }

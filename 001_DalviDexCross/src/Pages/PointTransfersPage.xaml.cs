@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace DalviDex.Cross.Pages
+{
+	public partial class PointTransfersPage : ContentPage
+	{
+		public PointTransfersPage()
+		{
+			InitializeComponent();
+		}
+	}
+}

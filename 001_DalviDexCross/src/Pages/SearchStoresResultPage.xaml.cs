@@ -1,0 +1,22 @@
+using DalviDex.Logic.ViewModels.Domain;
+using Xamarin.Forms;
+
+namespace DalviDex.Cross.Pages
+{
+	public partial class SearchStoresResultPage : ContentPage
+	{
+		public SearchStoresResultPage()
+		{
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// The store's own command selects it and opens its detail.
+		/// </summary>
+		private void OnStoreTapped(object sender, ItemTappedEventArgs e)
+		{
+			((ListView)sender).SelectedItem = null;
+			((StoreViewModel)e.Item).SelectCommand.Execute(null);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+namespace DalviDex.Cross.Pages
+{
+	/// <summary>
+	/// Sign-up form; registering goes on to the terms page.
+	/// </summary>
+	public partial class SignUpIOSPage : ContentPage
+	{
+		public SignUpIOSPage()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+namespace DalviDex.Cross.Pages
+{
+	/// <summary>
+	/// Welcome slides shown until the tutorial is skipped.
+	/// </summary>
+	public partial class WelcomePage : ContentPage
+	{
+		public WelcomePage()
+		{
+			InitializeComponent();
+		}
+	}
+}
