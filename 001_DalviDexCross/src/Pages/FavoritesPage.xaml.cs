@@ -1,6 +1,4 @@
-using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.ViewModels.Domain;
-using CommonServiceLocator;
 using Xamarin.Forms;
 
 namespace DalviDex.Cross.Pages
@@ -13,7 +11,6 @@ namespace DalviDex.Cross.Pages
 		public FavoritesPage()
 		{
 			InitializeComponent();
-			ServiceLocator.Current.GetInstance<IFavoritePromotionsPageViewModel>().LoadFavorites();
 		}
 
 		void OnFavoriteTapped(object sender, ItemTappedEventArgs e)
