@@ -5,6 +5,13 @@ namespace DalviDex.Cross.Droid
 	public partial class Resource
 	{
 		
+		public partial class Drawable
+		{
+			
+			// aapt resource value: 0x7f020000
+			public const int hamburger_icon = 2130837504;
+		}
+		
 		public partial class Integer
 		{
 			

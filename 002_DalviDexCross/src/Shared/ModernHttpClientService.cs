@@ -7,6 +7,7 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DalviDex.Cross.Shared.ModernHttpClientService))]
 namespace DalviDex.Cross.Shared
 {
     /// <summary>
