@@ -181,11 +181,13 @@ namespace DalviDex.Stubs.ApiServer
             var number = call.Text("DocumentNumber");
             var type = call.Number("DocumentType") ?? 0;
 
+            // Without a document type or number (the app asks and lets the user go on), the client is temporary.
+            var temporary = string.IsNullOrWhiteSpace(number) || type == 0;
             if (string.IsNullOrWhiteSpace(firstName) || string.IsNullOrWhiteSpace(lastName) || string.IsNullOrWhiteSpace(email)
-                || string.IsNullOrWhiteSpace(number) || !Data.DocumentTypes.Any(d => d.Type == type))
+                || (!temporary && !Data.DocumentTypes.Any(d => d.Type == type)))
                 return Answer.Error(400, "ValidationError", "Los datos del registro están incompletos.");
 
-            if (FindUserByEmail(email) != null || FindUserByDocument(type, number) != null)
+            if (FindUserByEmail(email) != null || (!temporary && FindUserByDocument(type, number) != null))
                 return Answer.Error(409, "ClientExists", "Ya existe un cliente registrado con este documento o correo electrónico.");
 
             if (!TryDecrypt(call, call.Text("Password"), out var password, out var error) || string.IsNullOrEmpty(password))
@@ -197,8 +199,9 @@ namespace DalviDex.Stubs.ApiServer
                 Id = (Data.Users.Select(u => int.TryParse(u.Id, out var n) ? n : 0).DefaultIfEmpty(1000).Max() + 1).ToString(CultureInfo.InvariantCulture),
                 FirstName = firstName.Trim(),
                 LastName = lastName.Trim(),
-                DocumentType = type,
-                DocumentNumber = number.Trim(),
+                DocumentType = temporary ? 0 : type,
+                DocumentNumber = temporary ? null : number.Trim(),
+                UserTemp = temporary,
                 MobileNumber = call.Text("MobileNumber"),
                 Email = email.Trim(),
                 Password = password,
@@ -434,11 +437,11 @@ namespace DalviDex.Stubs.ApiServer
             if (month < 1 || month > 12)
                 return Answer.Error(400, "ErrorMonthInvalid", "El mes de la consulta no es válido.");
 
-            return Answer.Ok(new
-            {
-                transactions = call.User.Transactions.Where(t => t.Date.Year == year && t.Date.Month == month)
-                    .OrderByDescending(t => t.Date).ToList()
-            });
+            var transactions = call.User.Transactions.Where(t => t.Date.Year == year && t.Date.Month == month)
+                .OrderByDescending(t => t.Date).ToList();
+            if (transactions.Count == 0)
+                return Answer.Error(404, "NotExistsTransactions", "No tienes movimientos de puntos en este mes.");
+            return Answer.Ok(new { transactions });
         }
 
         Answer Coupons(Call call)
@@ -658,7 +661,7 @@ namespace DalviDex.Stubs.ApiServer
 
             var title = string.IsNullOrEmpty(redemption.NameAllied) ? redemption.NameConcept : redemption.NameAllied + ": " + redemption.NameConcept;
             Send(call.User.Email, "Tu redención " + title,
-                string.Format("Código {0}, {1} unidad(es), vence el {2:dd/MM/yyyy}.", redemption.Code, redemption.Quantity, redemption.DateExpire),
+                string.Format("Código {0}, {1} unidad(es), vence el {2:dd/MM/yyyy}.", call.Text("code") ?? redemption.Code, redemption.Quantity, redemption.DateExpire),
                 redemption.Id);
             return Answer.Done();
         }

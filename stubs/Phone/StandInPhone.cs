@@ -6,7 +6,8 @@
 // Alerts and action sheets (the pages' DisplayAlert/DisplayActionSheet, AlertDialog.Builder)
 // print with their buttons and take the next line as the answer (its number or its text).
 // Settings: --storage DIR (or PHONE_STORAGE) is the phone's storage folder; --position LAT,LON
-// (or PHONE_POSITION) is the device's position.
+// (or PHONE_POSITION) is the device's position; --apps SCHEME,... (or PHONE_APPS) the link schemes
+// of apps installed on it (e.g. waze), besides the browser, store, dialer and mail.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,6 +64,9 @@ namespace DalviDex.Phone
             get { return storage; }
         }
 
+        /// <summary>The link schemes of the apps installed on the phone (--apps).</summary>
+        public string[] Apps { get; private set; }
+
         /// <summary>Runs a phone until `quit`, the end of input or the app ending; returns the exit code.</summary>
         public static int Run(TextReader input, TextWriter output, params string[] args)
         {
@@ -76,7 +80,7 @@ namespace DalviDex.Phone
         private StandInPhone(TextWriter output, string[] args)
         {
             this.output = output;
-            string storageArg = null, positionArg = null;
+            string storageArg = null, positionArg = null, appsArg = null;
             int extra = 0;
             for (int i = 0; i < args.Length; i++)
             {
@@ -84,11 +88,14 @@ namespace DalviDex.Phone
                     storageArg = args[++i];
                 else if (args[i] == "--position" && i + 1 < args.Length)
                     positionArg = args[++i];
+                else if (args[i] == "--apps" && i + 1 < args.Length)
+                    appsArg = args[++i];
                 else if (extra < extras.Length)
                     extras[extra++] = args[i];
             }
             storage = Path.GetFullPath(storageArg ?? Environment.GetEnvironmentVariable("PHONE_STORAGE") ?? Path.Combine(Path.GetTempPath(), "dalvidex-phone"));
             position = ParsePosition(positionArg ?? Environment.GetEnvironmentVariable("PHONE_POSITION"));
+            Apps = (appsArg ?? Environment.GetEnvironmentVariable("PHONE_APPS") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         private static Plugin.Geolocator.Abstractions.Position ParsePosition(string text)
@@ -364,11 +371,15 @@ namespace DalviDex.Phone
                 // A list changed while it was read; the next refresh reads it again.
                 return;
             }
-            if (text == null || (!forcePrint && text == lastScreen))
+            if (text == null)
+                return;
+            // The same text can stand for new elements (a list refilled with new items): the numbers
+            // keep pointing at what is on screen now.
+            reader.Commit();
+            if (!forcePrint && text == lastScreen)
                 return;
             forcePrint = false;
             lastScreen = text;
-            reader.Commit();
             Write(text);
         }
 

@@ -15,7 +15,8 @@ namespace DalviDex.Logic.Helpers
     {
         /// <summary>
         /// Copies field by field into the existing instance, so views bound to inMemoryUser see the
-        /// changes. Password, DocumentType, ShowTerms and PointsUpdatedDate are not copied.
+        /// changes. Password, DocumentType, ShowTerms and PointsUpdatedDate are not copied, nor the
+        /// notifications flag, which the server keeps (InitializeParameters).
         /// </summary>
         internal static void CloneUser(UserViewModel inMemoryUser, UserViewModel userSaved)
         {
@@ -31,7 +32,6 @@ namespace DalviDex.Logic.Helpers
             inMemoryUser.ClientType = userSaved.ClientType;
             inMemoryUser.IdCity = userSaved.IdCity;
             inMemoryUser.CurrentLocation = userSaved.CurrentLocation;
-            inMemoryUser.HasNotificationsEnabled = userSaved.HasNotificationsEnabled;
             inMemoryUser.UserTemp = userSaved.UserTemp;
         }
 
@@ -748,6 +748,7 @@ namespace DalviDex.Logic.Helpers
             contentViewModel.Title = promotion.Title;
             contentViewModel.Type = Enumerations.ContentType.GeneralPromotion;
             contentViewModel.TermsConditions = promotion.TermsConditions;
+            contentViewModel.StartingDateTime = promotion.startDate;
             contentViewModel.EndingDateTime = promotion.EndDate;
             contentViewModel.IsFeatured = promotion.IsFeatured;
         }

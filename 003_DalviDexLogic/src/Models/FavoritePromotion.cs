@@ -23,10 +23,7 @@ namespace DalviDex.Logic.Models
         public string PromotionId { get; set; }
         public bool IsFeatured { get; set; }
         public string ReminderId { get; set; }
-        /// <summary>
-        /// Only code in this assembly can set the end date.
-        /// </summary>
-        public DateTime EndDate { get; internal set; }
+        public DateTime EndDate { get; set; }
         public int Type { get; set; }
     }
 }

@@ -21,7 +21,9 @@ namespace DalviDex.Phone.Services
                 Format = barcodeType.ToBarcodeType(),
                 Options = new EncodingOptions { Width = width, Height = height, Margin = 0 }
             };
-            return new MemoryStream(Encoding.UTF8.GetBytes(writer.Write(text).Content));
+            var svg = Encoding.UTF8.GetBytes(writer.Write(text).Content);
+            Android.Host.Screen.Report("código de barras " + writer.Format + " \"" + text + "\" (svg, " + svg.Length + " bytes)");
+            return new MemoryStream(svg);
         }
     }
 }

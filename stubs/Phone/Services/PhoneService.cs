@@ -1,7 +1,7 @@
 // The device's IPhoneService (the app's platform service, missing from the project): an Android
 // phone with a stable device id; calls, links and app stores are reported on the phone's screen.
-// No other app is installed, so an app link (waze://, ...) throws, as Android does when nothing
-// handles it.
+// Only the apps given with --apps are installed, so any other app link (waze://, ...) throws, as
+// Android does when nothing handles it.
 using System;
 using System.IO;
 using DalviDex.Shared.Services.Contracts;
@@ -45,7 +45,8 @@ namespace DalviDex.Phone.Services
         public bool CanOpenUrl(string url)
         {
             var colon = url == null ? -1 : url.IndexOf(':');
-            return colon > 0 && Array.IndexOf(HandledSchemes, url.Substring(0, colon).ToLowerInvariant()) >= 0;
+            return colon > 0 && (Array.IndexOf(HandledSchemes, url.Substring(0, colon).ToLowerInvariant()) >= 0 ||
+                Array.IndexOf(StandInPhone.Current.Apps, url.Substring(0, colon).ToLowerInvariant()) >= 0);
         }
     }
 }

@@ -151,9 +151,9 @@ namespace DalviDex.Logic.ViewModels.Pages
                     }
                 }
 
-                // Turns notifications on every start, overwriting the value restored from the user
-                // file just above.
-                notificationsSettingsPage.HasNotificationsEnabled = true;
+                // The user's choice as the server keeps it (InitializeParameters), for the user or
+                // this device.
+                notificationsSettingsPage.HasNotificationsEnabled = menuPage.User.HasNotificationsEnabled;
                 notificationsSettingsPage.AddTag(string.Format("{0}_{1}", (int)menuPage.User.DocumentType, menuPage.User.DocumentNumber));
                 notificationsSettingsPage.RegisterNotifications();
                 this.OpenNotificationDetail(idContentType, idContent, idLocation);

@@ -399,9 +399,8 @@ namespace DalviDex.Logic.ViewModels.Pages
             var dictionary = new Dictionary<string, string>();
             dictionary.Add("ClientId", User.Id);
             // Whole seconds since SessionStartTime, taken by cutting the text at the first '.',
-            // e.g. 125.78 gives "125". Under a culture whose decimal separator is not '.', the
-            // fraction is kept.
-            dictionary.Add("Duration", (DateTime.Now - SessionStartTime).TotalSeconds.ToString().Split('.')[0]);
+            // e.g. 125.78 gives "125".
+            dictionary.Add("Duration", (DateTime.Now - SessionStartTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[0]);
             metricsCollectorService.TrackEvent(Metric.ExecutionTime, dictionary);
         }
 

@@ -139,6 +139,7 @@ namespace DalviDex.Logic.ViewModels.Pages
         private async void SaveSettings()
         {
             HasNotificationsEnabled = EditableHasNotificationsEnabled;
+            UpdateNotificationsStatusText();
 
             foreach (var category in this.NotificationsCategories)
             {

@@ -454,7 +454,9 @@ namespace DalviDex.Logic.ViewModels.Pages
                 ViewModelHelper.SetPromotion(this.selectedPromotion, response.PromotionDetail);
                 // The favourite state comes from local storage; a stored entry for this id means
                 // it is a favourite.
-                this.selectedPromotion.IsFavorite = await this.localDataService.GetFavoritePromotion(this.selectedPromotion.Id) != null;
+                var favorite = await this.localDataService.GetFavoritePromotion(this.selectedPromotion.Id);
+                this.selectedPromotion.IsFavorite = favorite != null;
+                this.selectedPromotion.ReminderId = favorite?.ReminderId;
 
                 // Navigation happens only after the detail and favourite state are set, so the
                 // page opens fully populated.
@@ -494,7 +496,9 @@ namespace DalviDex.Logic.ViewModels.Pages
                 }
 
                 ViewModelHelper.SetPersonalPromotionDetail(this.selectedPromotion, response.SegmentedEvent);
-                this.selectedPromotion.IsFavorite = await this.localDataService.GetFavoritePromotion(this.selectedPromotion.Id) != null;
+                var favorite = await this.localDataService.GetFavoritePromotion(this.selectedPromotion.Id);
+                this.selectedPromotion.IsFavorite = favorite != null;
+                this.selectedPromotion.ReminderId = favorite?.ReminderId;
 
                 this.navigationService.NavigateTo("PromotionDetail");
                 // The metric is recorded only after a successful load and navigation; an error

@@ -497,7 +497,7 @@ namespace DalviDex.Logic.ViewModels.Pages
             metricData.Add("ClientId", this.menuPage.User.Id);
             metricData.Add("ContentId", this.SelectedRedemption.Id);
 
-            this.metricsCollectorService.TrackEvent(Metric.SweepstakeRedemption, metricData);
+            this.metricsCollectorService.TrackEvent(Metric.AllianceRedemption, metricData);
         }
 
         private void MetricsSweepstakeRedemption()

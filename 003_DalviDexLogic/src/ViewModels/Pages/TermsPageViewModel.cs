@@ -252,7 +252,7 @@ namespace DalviDex.Logic.ViewModels.Pages
         {
             var metricData = new Dictionary<string, string>();
             metricData.Add("ClientId", id);
-            metricData.Add("Duration", (DateTime.Now - this.LoginSessionStartTime).TotalSeconds.ToString().Split('.')[0]);
+            metricData.Add("Duration", (DateTime.Now - this.LoginSessionStartTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[0]);
             this.metricsCollectorService.TrackEvent(Metric.Login, metricData);
         }
 
@@ -262,7 +262,7 @@ namespace DalviDex.Logic.ViewModels.Pages
         public void MetricsTermsAbandonedInRegistration()
         {
             var metricData = new Dictionary<string, string>();
-            metricData.Add("Duration", (DateTime.Now - this.RegisterSessionStartTime).TotalSeconds.ToString().Split('.')[0]);
+            metricData.Add("Duration", (DateTime.Now - this.RegisterSessionStartTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[0]);
             this.metricsCollectorService.TrackEvent(Metric.TermsAbandonedInRegistration, metricData);
         }
 
@@ -273,7 +273,7 @@ namespace DalviDex.Logic.ViewModels.Pages
         {
             var metricData = new Dictionary<string, string>();
             metricData.Add("ClientId", this.User != null ? this.User.Id : string.Empty);
-            metricData.Add("Duration", (DateTime.Now - this.LoginSessionStartTime).TotalSeconds.ToString().Split('.')[0]);
+            metricData.Add("Duration", (DateTime.Now - this.LoginSessionStartTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[0]);
             this.metricsCollectorService.TrackEvent(Metric.TermsAbandonedInLogin, metricData);
         }
 
@@ -285,7 +285,7 @@ namespace DalviDex.Logic.ViewModels.Pages
         {
             var metricData = new Dictionary<string, string>();
             metricData.Add("ClientId", id);
-            metricData.Add("Duration", (DateTime.Now - this.RegisterSessionStartTime).TotalSeconds.ToString().Split('.')[0]);
+            metricData.Add("Duration", (DateTime.Now - this.RegisterSessionStartTime).TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.')[0]);
             this.metricsCollectorService.TrackEvent(Metric.SignUp, metricData);
         }
         #endregion
