@@ -240,6 +240,33 @@ namespace DalviDex.Tests
         }
 
         [Fact]
+        public void AfterLogoutTheHubShowsGeneralPromotionsAndTheNextUserGetsTheirOwn()
+        {
+            using (var phone = LoggedIn())
+            {
+                Tap(phone, "Para ti");
+                phone.WaitFor("Bono de cumpleaños");
+                phone.Send("menu");
+                phone.WaitFor("Cerrar sesión");
+                Tap(phone, "Cerrar sesión");
+                phone.WaitFor("ALERTA");
+                phone.Send("Aceptar");
+                // The tutorial steps are for anonymous users only.
+                phone.WaitFor("Regístrate | Crea tu cuenta");
+                phone.Send("menu");
+                phone.WaitFor("[MainHubPage]");
+                var hub = phone.WaitFor("Puntos dobles en aseo");
+                Assert.DoesNotContain("Bono de cumpleaños", hub);
+
+                // Ana María is Élite (segment 3): her events, not Laura's (segment 2).
+                LogIn(phone, "ana.perez@correo.example", "AnaPerez9", "Hola Ana María");
+                Tap(phone, "Para ti");
+                var personal = phone.WaitFor("Domicilio gratis");
+                Assert.DoesNotContain("Bono de cumpleaños", personal);
+            }
+        }
+
+        [Fact]
         public void CouponsNearTheirEndShowTheEndingDate()
         {
             using (var phone = LoggedIn())
@@ -256,6 +283,17 @@ namespace DalviDex.Tests
                 Tap(phone, "Fecha de vencimiento");
                 var alert = phone.WaitFor("ALERTA");
                 Assert.Contains("Este cupón vence el " + DateTime.Today.AddDays(5).ToString("dd/MM/yyyy"), alert);
+            }
+        }
+
+        [Fact]
+        public void PaymentsAppOpensItselfWhenInstalled()
+        {
+            using (var phone = LoggedIn(null, "--apps", "melraniapagos"))
+            {
+                OpenFromMenu(phone, "App de pagos Melrania");
+                phone.WaitForLine(">> abre melraniapagos://");
+                Assert.DoesNotContain("tienda de aplicaciones", phone.Output);
             }
         }
 
@@ -286,21 +324,26 @@ namespace DalviDex.Tests
         }
 
         /// <summary>A phone past the welcome with user 1001 signed in, on the hub.</summary>
-        private PhoneDriver LoggedIn(string storage = null)
+        private PhoneDriver LoggedIn(string storage = null, params string[] extras)
         {
-            var phone = server.StartPhone(storage ?? NewStorage());
+            var phone = server.StartPhone(storage ?? NewStorage(), extras);
             phone.WaitFor("[WelcomeMelraniaPage]");
             Tap(phone, "Comenzar");
             phone.WaitFor("[MainHubPage]");
+            LogIn(phone, "laura.gomez@correo.example", "Melrania123", "Hola Laura");
+            return phone;
+        }
+
+        private static void LogIn(PhoneDriver phone, string email, string password, string greeting)
+        {
             OpenFromMenu(phone, "Iniciar sesión");
             phone.WaitFor("[LoginPage]");
-            phone.Send("type " + phone.Find("[entry] Correo") + " laura.gomez@correo.example");
-            phone.Send("type " + phone.Find("[entry] Contraseña") + " Melrania123");
-            phone.WaitFor("Melrania123");
+            phone.Send("type " + phone.Find("[entry] Correo") + " " + email);
+            phone.Send("type " + phone.Find("[entry] Contraseña") + " " + password);
+            phone.WaitFor(password);
             Tap(phone, "Ingresar");
-            phone.WaitFor("Hola Laura", 60000);
+            phone.WaitFor(greeting, 60000);
             phone.WaitFor("2x1 en café de origen");
-            return phone;
         }
 
         private static void Tap(PhoneDriver phone, string text)

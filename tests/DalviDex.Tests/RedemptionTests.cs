@@ -52,7 +52,8 @@ namespace DalviDex.Tests
                 string detail = Tap(phone, "Gana un carro", "[RedemptionPage]");
                 Assert.Contains("Cada participación te da un número de 4 cifras", detail);
                 Assert.Contains("Puntos por participación", detail);
-                Tap(phone, "Más información", ">> abre https://mundomelrania.example/sorteos/carro");
+                phone.Send("tap " + phone.Find("Más información"));
+                phone.WaitForLine(">> abre https://mundomelrania.example/sorteos/carro");
             }
         }
 
@@ -86,20 +87,22 @@ namespace DalviDex.Tests
             {
                 OpenFromMenu(phone, "Sorteos | ", "Viaje a San Andrés");
                 int before = Points(Tap(phone, "Gana un carro", "[RedemptionPage]"));
-                Pick(phone, "Cantidad:", 1);
+                Pick(phone, "Cantidad:", 2);
                 Tap(phone, "Redimir", "[RedemptionCodesPage]");
                 Type(phone, "1:", "4321");
                 Type(phone, "2:", "8765");
-                Tap(phone, "Continuar", "Puntos a redimir: 1.000");
+                Type(phone, "3:", "1357");
+                Tap(phone, "Continuar", "Puntos a redimir: 1.500");
                 Type(phone, "Clave de puntos:", "1234");
                 Tap(phone, "Confirmar", "ALERTA");
                 phone.Send("1");
                 string numbers = phone.WaitFor("[RedemptionDetailsPage]");
                 Assert.Contains("[item] 4321", numbers);
                 Assert.Contains("[item] 8765", numbers);
+                Assert.Contains("[item] 1357", numbers);
 
                 phone.Send("menu");
-                phone.WaitFor(Format(before - 1000) + " puntos disponibles");
+                phone.WaitFor(Format(before - 1500) + " puntos disponibles");
             }
         }
 
@@ -202,12 +205,13 @@ namespace DalviDex.Tests
                 Assert.Contains("Cinemas Aurora: Entrada de cine 2D | Cinemas Aurora | Bonos redimidos | 1.500 puntos", list);
                 Assert.Contains("Participaciones | 1.000 puntos | Fecha del sorteo", list);
 
-                string raffle = Tap(phone, "Gana un carro último modelo", "[RedemptionDetailsPage]");
+                string raffle = Tap(phone, "Participaciones | 1.000 puntos", "[RedemptionDetailsPage]");
                 Assert.Contains("[item] 1234", raffle);
                 Assert.Contains("[item] 5678", raffle);
                 phone.Send("back");
+                phone.WaitFor("[RedemptionsPage]");
 
-                string detail = Tap(phone, "Cinemas Aurora: Entrada de cine 2D | Cinemas Aurora | Bonos redimidos | 1.500", "[RedemptionDetailsPage]");
+                string detail = Tap(phone, "Bonos redimidos | 1.500 puntos", "[RedemptionDetailsPage]");
                 Assert.Contains("[item] AL-7QH3M2KD", detail);
                 Assert.Contains("No aplica para preestrenos.", Tap(phone, "Términos y condiciones", "[ContentTermsPage]"));
                 phone.Send("back");
@@ -224,7 +228,7 @@ namespace DalviDex.Tests
             using (var phone = LoggedIn(server.NewPhone()))
             {
                 OpenFromMenu(phone, "Mis redenciones | ", "Gana un carro último modelo");
-                Tap(phone, "Gana un carro último modelo", "[RedemptionDetailsPage]");
+                Tap(phone, "Participaciones | 1.000 puntos", "[RedemptionDetailsPage]");
                 Tap(phone, "5678", "Enviar por correo");
                 Assert.Contains("Te enviamos el detalle de la redención a tu correo electrónico.", Tap(phone, "Enviar por correo", "ALERTA"));
                 phone.Send("1");

@@ -418,13 +418,14 @@ namespace DalviDex.Logic.ViewModels.Pages
         /// </summary>
         public void ReloadPromotion()
         {
-            // These are new instances, and no PropertyChanged is raised, so views stay bound to
-            // the old collections until they read the properties again. The empty lists then
-            // trigger a fresh fetch on the next selection.
+            // These are new instances, so the views are told to bind to them. The empty lists
+            // then trigger a fresh fetch on the next selection.
             this.InformativeEvents = new ObservableCollection<ContentViewModel>();
             this.GeneralPromotions = new ObservableCollection<ContentViewModel>();
             this.PersonalPromotions = new ObservableCollection<ContentViewModel>();
             this.SelectedPromotionListType = ContentType.GeneralPromotion;
+            RaisePropertyChanged("InformativeEvents");
+            RaisePropertyChanged("Promotions");
         }
 
         /// <summary>
