@@ -21,6 +21,12 @@ namespace DalviDex.Tests
         private readonly ManualResetEventSlim listening = new ManualResetEventSlim();
 
         public ServerFixture()
+            : this(3600)
+        {
+        }
+
+        /// <summary>A server whose tokens last the given seconds.</summary>
+        public ServerFixture(int tokenSeconds)
         {
             var start = new ProcessStartInfo("dotnet")
             {
@@ -32,6 +38,8 @@ namespace DalviDex.Tests
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "ApiServer.dll"));
             start.ArgumentList.Add("--settings");
             start.ArgumentList.Add(Path.Combine(RepoRoot(), "003_DalviDexLogic", "src", "Resources", "AppConfigurations.resx"));
+            start.ArgumentList.Add("--token-seconds");
+            start.ArgumentList.Add(tokenSeconds.ToString());
             process = Process.Start(start);
             process.OutputDataReceived += (s, e) =>
             {
