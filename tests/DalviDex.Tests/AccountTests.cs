@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using DalviDex.Phone;
 using Xunit;
+using static DalviDex.Tests.PhoneSteps;
 
 namespace DalviDex.Tests
 {
@@ -264,25 +265,6 @@ namespace DalviDex.Tests
         /// <summary>The open menu once a logout has ended: no user labels and no progress on top.</summary>
         private const string MenuWithNoUserNorProgress = "[ContentPage] ====\n  1. [item] Inicio |";
 
-        private static PhoneDriver Anonymous(PhoneDriver phone)
-        {
-            phone.WaitFor("[WelcomeMelraniaPage]", 60000);
-            Tap(phone, "Comenzar", "[MainHubPage]");
-            return phone;
-        }
-
-        private static string Tap(PhoneDriver phone, string element, string expected)
-        {
-            phone.Send("tap " + phone.Find(element));
-            return phone.WaitFor(expected);
-        }
-
-        private static void Type(PhoneDriver phone, string entry, string text)
-        {
-            phone.Send("type " + phone.Find(entry) + " " + text);
-            phone.WaitFor(text);
-        }
-
         /// <summary>Types into the last entry of that name (a panel below the page's own).</summary>
         private static void TypeLast(PhoneDriver phone, string entry, string text)
         {
@@ -293,9 +275,7 @@ namespace DalviDex.Tests
 
         private static void OpenLogin(PhoneDriver phone)
         {
-            phone.Send("menu");
-            phone.WaitFor("Iniciar sesión | ");
-            Tap(phone, "Iniciar sesión | ", "[LoginPage]");
+            OpenFromMenu(phone, "Iniciar sesión | ", "[LoginPage]");
         }
 
         private static void OpenSignUp(PhoneDriver phone)

@@ -26,7 +26,7 @@ namespace DalviDex.Tests
         }
 
         /// <summary>A server whose tokens last the given seconds.</summary>
-        public ServerFixture(int tokenSeconds)
+        internal ServerFixture(int tokenSeconds)
         {
             var start = new ProcessStartInfo("dotnet")
             {

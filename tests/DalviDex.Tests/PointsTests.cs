@@ -1,5 +1,6 @@
 using DalviDex.Phone;
 using Xunit;
+using static DalviDex.Tests.PhoneSteps;
 
 namespace DalviDex.Tests
 {
@@ -119,41 +120,5 @@ namespace DalviDex.Tests
                 phone.WaitFor("[PointTransfersPage]");
             }
         }
-
-        #region Helpers
-
-        private static PhoneDriver LoggedIn(PhoneDriver phone, string email = "laura.gomez@correo.example", string password = "Melrania123", bool terms = false)
-        {
-            phone.WaitFor("[WelcomeMelraniaPage]", 60000);
-            Tap(phone, "Comenzar", "[MainHubPage]");
-            OpenFromMenu(phone, "Iniciar sesión | ", "[LoginPage]");
-            Type(phone, "Correo electrónico:", email);
-            Type(phone, "Contraseña:", password);
-            if (terms)
-                Tap(phone, "Ingresar", "[TermsPage]");
-            Tap(phone, terms ? "Aceptar" : "Ingresar", "puntos disponibles");
-            return phone;
-        }
-
-        private static string OpenFromMenu(PhoneDriver phone, string item, string expected)
-        {
-            phone.Send("menu");
-            phone.WaitFor(item);
-            return Tap(phone, item, expected);
-        }
-
-        private static string Tap(PhoneDriver phone, string element, string expected)
-        {
-            phone.Send("tap " + phone.Find(element));
-            return phone.WaitFor(expected);
-        }
-
-        private static void Type(PhoneDriver phone, string entry, string text)
-        {
-            phone.Send("type " + phone.Find(entry) + " " + text);
-            phone.WaitFor(text);
-        }
-
-        #endregion
     }
 }

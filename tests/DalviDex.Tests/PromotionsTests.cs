@@ -3,6 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using DalviDex.Phone;
 using Xunit;
+using static DalviDex.Tests.PhoneSteps;
 
 namespace DalviDex.Tests
 {
@@ -25,13 +26,13 @@ namespace DalviDex.Tests
         [Fact]
         public void SideMenuPointsSubMenuAndExternalLinks()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
-                OpenFromMenu(phone, "Clave de puntos");
+                OpenMenuItem(phone, "Clave de puntos");
                 phone.WaitForLine(">> abre https://mundomelrania.example/clave-de-puntos");
                 phone.WaitForLine("[Analytics] PasswordWebPage ClientId=1001");
 
-                OpenFromMenu(phone, "App de pagos Melrania");
+                OpenMenuItem(phone, "App de pagos Melrania");
                 phone.WaitForLine(">> tienda de aplicaciones: https://play.google.com/store/apps/details?id=co.melrania.pagos");
                 phone.WaitForLine("[Analytics] PaymentsAppDetail ClientId=1001");
                 phone.WaitFor("[MainHubPage]");
@@ -45,7 +46,7 @@ namespace DalviDex.Tests
                 Tap(phone, "Movimientos");
                 phone.WaitFor("Melrania Andino | Compra");
 
-                OpenFromMenu(phone, "Inicio");
+                OpenMenuItem(phone, "Inicio");
                 phone.WaitFor("[MainHubPage]");
             }
         }
@@ -53,7 +54,7 @@ namespace DalviDex.Tests
         [Fact]
         public void PromotionsGeneralPersonalAndCarouselOpenTheirDetail()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
                 Assert.Contains("2x1 en café de origen", phone.Screen);
                 Tap(phone, "Para ti");
@@ -73,7 +74,7 @@ namespace DalviDex.Tests
         [Fact]
         public void FavouriteWithReminderIsMarkedAndUnmarked()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
                 Tap(phone, "2x1 en café de origen");
                 phone.WaitFor("[PromotionDetailsPage]");
@@ -94,14 +95,14 @@ namespace DalviDex.Tests
         public void FavouritesAreListedAndKeptAcrossARestart()
         {
             string storage = NewStorage();
-            using (var phone = LoggedIn(storage))
+            using (var phone = NewLoggedIn(storage))
             {
                 AddFavourite(phone, "2x1 en café de origen", "Cancelar");
                 Tap(phone, "Para ti");
                 phone.WaitFor("10 % en tu primera compra del mes");
                 AddFavourite(phone, "10 % en tu primera compra del mes", "Cancelar");
 
-                OpenFromMenu(phone, "Mis favoritos");
+                OpenMenuItem(phone, "Mis favoritos");
                 var list = phone.WaitFor("Promoción 23");
                 Assert.Contains("Promoción 1 |", list);
                 Assert.DoesNotContain(">> calendario", phone.Output);
@@ -110,7 +111,7 @@ namespace DalviDex.Tests
             using (var phone = server.StartPhone(storage))
             {
                 phone.WaitFor("[MainHubPage]");
-                OpenFromMenu(phone, "Mis favoritos");
+                OpenMenuItem(phone, "Mis favoritos");
                 phone.WaitFor("Promoción 23");
                 Tap(phone, "Promoción 23");
                 phone.WaitFor("Presenta tu documento en caja");
@@ -121,9 +122,9 @@ namespace DalviDex.Tests
         [Fact]
         public void PersonalCouponsDetailAndBarcode()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
-                OpenFromMenu(phone, "Mis cupones");
+                OpenMenuItem(phone, "Mis cupones");
                 var list = phone.WaitFor("Vuelve y gana");
                 Assert.Contains("Descuento en carnes", list);
                 phone.WaitForLine("[Analytics] PersonalCouponsList ClientId=1001");
@@ -144,7 +145,7 @@ namespace DalviDex.Tests
                 phone.WaitFor("[WelcomeMelraniaPage]");
                 Tap(phone, "Comenzar");
                 phone.WaitFor("[MainHubPage]");
-                OpenFromMenu(phone, "Niveles");
+                OpenMenuItem(phone, "Niveles");
                 var page = phone.WaitFor("Élite | 20.000 puntos o más");
                 Assert.Contains("Clásico | De 0 a 4.999 puntos", page);
                 Assert.Contains("Preferencial | De 5.000 a 19.999 puntos", page);
@@ -154,7 +155,7 @@ namespace DalviDex.Tests
         [Fact]
         public void ContentTermsOfAPromotion()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
                 Tap(phone, "30 % en frutas y verduras");
                 phone.WaitFor("[PromotionDetailsPage]");
@@ -168,7 +169,7 @@ namespace DalviDex.Tests
         [Fact]
         public void MetricsReachTheAnalyticsWithTheirProperties()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
                 Assert.Matches(new Regex(@"\[Analytics\] Login ClientId=1001, Duration=\d+\r?$", RegexOptions.Multiline), phone.Output);
 
@@ -179,7 +180,7 @@ namespace DalviDex.Tests
                 phone.WaitForLine(">> abre https://mundomelrania.example/promociones/cafe");
                 phone.WaitForLine("[Analytics] BuyContent ClientId=1001, ContentId=1");
 
-                OpenFromMenu(phone, "Aliados");
+                OpenMenuItem(phone, "Aliados");
                 phone.WaitFor("Cinemas Aurora");
                 phone.WaitForLine("[Analytics] AlliancesList ClientId=1001");
             }
@@ -192,7 +193,7 @@ namespace DalviDex.Tests
         [Fact]
         public void EndedPromotionIsNotFavourited()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
                 // A push for general promotion 4, which ended three days ago.
                 phone.Send("notify 1 4 2");
@@ -211,7 +212,7 @@ namespace DalviDex.Tests
         {
             string storage = NewStorage();
             string id;
-            using (var phone = LoggedIn(storage))
+            using (var phone = NewLoggedIn(storage))
             {
                 Tap(phone, "[button] Ver");
                 phone.WaitFor("[PromotionDetailsPage]");
@@ -225,7 +226,7 @@ namespace DalviDex.Tests
             using (var phone = server.StartPhone(storage))
             {
                 phone.WaitFor("[MainHubPage]");
-                OpenFromMenu(phone, "Mis favoritos");
+                OpenMenuItem(phone, "Mis favoritos");
                 phone.WaitFor("Promoción 11");
                 Tap(phone, "Promoción 11");
                 phone.WaitFor("Electrodomésticos, menaje y decoración");
@@ -233,7 +234,7 @@ namespace DalviDex.Tests
                 phone.WaitFor("[switch] no");
                 phone.WaitForLine(">> calendario: recordatorio " + id + " eliminado");
 
-                OpenFromMenu(phone, "Mis favoritos");
+                OpenMenuItem(phone, "Mis favoritos");
                 var list = phone.WaitFor("Tus promociones favoritas");
                 Assert.DoesNotContain("Promoción 11", list);
             }
@@ -242,7 +243,7 @@ namespace DalviDex.Tests
         [Fact]
         public void AfterLogoutTheHubShowsGeneralPromotionsAndTheNextUserGetsTheirOwn()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
                 Tap(phone, "Para ti");
                 phone.WaitFor("Bono de cumpleaños");
@@ -269,9 +270,9 @@ namespace DalviDex.Tests
         [Fact]
         public void CouponsNearTheirEndShowTheEndingDate()
         {
-            using (var phone = LoggedIn())
+            using (var phone = NewLoggedIn())
             {
-                OpenFromMenu(phone, "Mis cupones");
+                OpenMenuItem(phone, "Mis cupones");
                 phone.WaitFor("Vuelve y gana");
                 Tap(phone, "Descuento en carnes");
                 Assert.DoesNotContain("Fecha de vencimiento", phone.WaitFor("[PersonalCouponsDetailsPage]"));
@@ -289,9 +290,9 @@ namespace DalviDex.Tests
         [Fact]
         public void PaymentsAppOpensItselfWhenInstalled()
         {
-            using (var phone = LoggedIn(null, "--apps", "melraniapagos"))
+            using (var phone = NewLoggedIn(null, "--apps", "melraniapagos"))
             {
-                OpenFromMenu(phone, "App de pagos Melrania");
+                OpenMenuItem(phone, "App de pagos Melrania");
                 phone.WaitForLine(">> abre melraniapagos://");
                 Assert.DoesNotContain("tienda de aplicaciones", phone.Output);
             }
@@ -324,19 +325,16 @@ namespace DalviDex.Tests
         }
 
         /// <summary>A phone past the welcome with user 1001 signed in, on the hub.</summary>
-        private PhoneDriver LoggedIn(string storage = null, params string[] extras)
+        private PhoneDriver NewLoggedIn(string storage = null, params string[] extras)
         {
-            var phone = server.StartPhone(storage ?? NewStorage(), extras);
-            phone.WaitFor("[WelcomeMelraniaPage]");
-            Tap(phone, "Comenzar");
-            phone.WaitFor("[MainHubPage]");
+            var phone = Anonymous(server.StartPhone(storage ?? NewStorage(), extras));
             LogIn(phone, "laura.gomez@correo.example", "Melrania123", "Hola Laura");
             return phone;
         }
 
         private static void LogIn(PhoneDriver phone, string email, string password, string greeting)
         {
-            OpenFromMenu(phone, "Iniciar sesión");
+            OpenMenuItem(phone, "Iniciar sesión");
             phone.WaitFor("[LoginPage]");
             phone.Send("type " + phone.Find("[entry] Correo") + " " + email);
             phone.Send("type " + phone.Find("[entry] Contraseña") + " " + password);
@@ -346,12 +344,7 @@ namespace DalviDex.Tests
             phone.WaitFor("2x1 en café de origen");
         }
 
-        private static void Tap(PhoneDriver phone, string text)
-        {
-            phone.Send("tap " + phone.Find(text));
-        }
-
-        private static void OpenFromMenu(PhoneDriver phone, string title)
+        private static void OpenMenuItem(PhoneDriver phone, string title)
         {
             phone.Send("menu");
             phone.WaitFor("[item] " + title);

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net.Http;
 using DalviDex.Phone;
 using Xunit;
+using static DalviDex.Tests.PhoneSteps;
 
 namespace DalviDex.Tests
 {
@@ -244,49 +245,6 @@ namespace DalviDex.Tests
         }
 
         #region Helpers
-
-        private static PhoneDriver Anonymous(PhoneDriver phone)
-        {
-            phone.WaitFor("[WelcomeMelraniaPage]", 60000);
-            Tap(phone, "Comenzar", "[MainHubPage]");
-            return phone;
-        }
-
-        private static PhoneDriver LoggedIn(PhoneDriver phone, string email = "laura.gomez@correo.example", string password = "Melrania123", bool terms = false)
-        {
-            OpenFromMenu(Anonymous(phone), "Iniciar sesión | ", "[LoginPage]");
-            Type(phone, "Correo electrónico:", email);
-            Type(phone, "Contraseña:", password);
-            if (terms)
-                Tap(phone, "Ingresar", "[TermsPage]");
-            Tap(phone, terms ? "Aceptar" : "Ingresar", "puntos disponibles");
-            return phone;
-        }
-
-        private static string OpenFromMenu(PhoneDriver phone, string item, string expected)
-        {
-            phone.Send("menu");
-            phone.WaitFor(item);
-            return Tap(phone, item, expected);
-        }
-
-        private static string Tap(PhoneDriver phone, string element, string expected)
-        {
-            phone.Send("tap " + phone.Find(element));
-            return phone.WaitFor(expected);
-        }
-
-        private static void Type(PhoneDriver phone, string entry, string text)
-        {
-            phone.Send("type " + phone.Find(entry) + " " + text);
-            phone.WaitFor(text);
-        }
-
-        private static void Pick(PhoneDriver phone, string picker, int option)
-        {
-            phone.Send("pick " + phone.Find(picker) + " " + option);
-            phone.WaitFor(picker + " \"" + (option + 1) + "\"");
-        }
 
         /// <summary>The balance a redemption page shows ("Tus puntos: 12.500").</summary>
         private static int Points(string screen)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using DalviDex.Phone;
 using Xunit;
+using static DalviDex.Tests.PhoneSteps;
 
 namespace DalviDex.Tests
 {
@@ -22,9 +23,9 @@ namespace DalviDex.Tests
         [Fact]
         public void CollectiblesShowTheCardsByPageAndTheProducts()
         {
-            using (var phone = LoggedIn(server.NewPhone()))
+            using (var phone = LoggedIn(server.NewPhone(), expected: "Hola Laura"))
             {
-                string list = Menu(phone, "Coleccionables | ", "Vajilla de cerámica");
+                string list = OpenFromMenu(phone, "Coleccionables | ", "Vajilla de cerámica");
                 Assert.Contains("Álbum de fauna colombiana", list);
 
                 string cards = Tap(phone, "Álbum de fauna colombiana", "Sticker 10: pendiente");
@@ -43,9 +44,9 @@ namespace DalviDex.Tests
         [Fact]
         public void AProductNeedsTheStickersAndPointsAndALinkOnlyWhenItHasOne()
         {
-            using (var phone = LoggedIn(server.NewPhone()))
+            using (var phone = LoggedIn(server.NewPhone(), expected: "Hola Laura"))
             {
-                Menu(phone, "Coleccionables | ", "Vajilla de cerámica");
+                OpenFromMenu(phone, "Coleccionables | ", "Vajilla de cerámica");
                 Assert.DoesNotContain("Más información", Tap(phone, "Álbum de fauna colombiana", "Sticker 10: pendiente"));
                 Tap(phone, "Ver productos", "Libro de aves de Colombia");
                 Assert.Contains("¡Ya puedes redimir este producto!", Tap(phone, "Rompecabezas del cóndor", "Stickers: 5"));
@@ -70,9 +71,9 @@ namespace DalviDex.Tests
         [Fact]
         public void NotificationsListOpensTheOneTapped()
         {
-            using (var phone = LoggedIn(server.NewPhone()))
+            using (var phone = LoggedIn(server.NewPhone(), expected: "Hola Laura"))
             {
-                string list = Menu(phone, "Notificaciones | ", "Laura, tienes 1.500 puntos que vencen pronto.");
+                string list = OpenFromMenu(phone, "Notificaciones | ", "Laura, tienes 1.500 puntos que vencen pronto.");
                 Assert.Contains("Participa por un carro último modelo con tus puntos.", list);
                 // Expired notifications are not listed.
                 Assert.DoesNotContain("La temporada escolar terminó.", list);
@@ -86,7 +87,7 @@ namespace DalviDex.Tests
         public void NotificationSettingsAreKeptOnTheServerAndAcrossARestart()
         {
             string storage = Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
-            using (var phone = LoggedIn(server.StartPhone(storage)))
+            using (var phone = LoggedIn(server.StartPhone(storage), expected: "Hola Laura"))
             {
                 OpenSettings(phone);
                 // A category off, then notifications off.
@@ -126,7 +127,7 @@ namespace DalviDex.Tests
         {
             using (var phone = Anonymous(server.NewPhone()))
             {
-                Menu(phone, "Domicilios | ", "[DeliveryInfoMelraniaPage]");
+                OpenFromMenu(phone, "Domicilios | ", "[DeliveryInfoMelraniaPage]");
                 // No city chosen yet: no call.
                 Assert.Contains("Llamar (inactivo)", phone.Screen);
                 phone.Send("pick " + phone.Find("Ciudad:") + " 2");
@@ -154,7 +155,7 @@ namespace DalviDex.Tests
         {
             using (var phone = Anonymous(server.NewPhone()))
             {
-                Menu(phone, "Servicio al cliente | ", "[ServiceClientPage]");
+                OpenFromMenu(phone, "Servicio al cliente | ", "[ServiceClientPage]");
                 Tap(phone, "Llamar a servicio al cliente", "ALERTA: Servicio al cliente");
                 phone.Send("Llamar");
                 phone.WaitFor("[ServiceClientPage]");
@@ -167,34 +168,9 @@ namespace DalviDex.Tests
 
         #region Helpers
 
-        private static PhoneDriver Anonymous(PhoneDriver phone)
-        {
-            phone.WaitFor("[WelcomeMelraniaPage]", 60000);
-            Tap(phone, "Comenzar", "[MainHubPage]");
-            return phone;
-        }
-
-        private static PhoneDriver LoggedIn(PhoneDriver phone)
-        {
-            Menu(Anonymous(phone), "Iniciar sesión | ", "[LoginPage]");
-            phone.Send("type " + phone.Find("Correo electrónico:") + " laura.gomez@correo.example");
-            phone.WaitFor("laura.gomez@correo.example");
-            phone.Send("type " + phone.Find("Contraseña:") + " Melrania123");
-            phone.WaitFor("Melrania123");
-            Tap(phone, "Ingresar", "Hola Laura");
-            return phone;
-        }
-
-        private static string Menu(PhoneDriver phone, string item, string expected)
-        {
-            phone.Send("menu");
-            phone.WaitFor(item);
-            return Tap(phone, item, expected);
-        }
-
         private static string OpenSettings(PhoneDriver phone)
         {
-            return Menu(phone, "Configurar notificaciones | ", "Sorteos\n");
+            return OpenFromMenu(phone, "Configurar notificaciones | ", "Sorteos\n");
         }
 
         private static void Toggle(PhoneDriver phone, string label, string expected)
@@ -209,12 +185,6 @@ namespace DalviDex.Tests
             Tap(phone, "[button] Guardar", "Guardamos tus preferencias de notificaciones.");
             phone.Send("1");
             return phone.WaitFor("[NotificationsSettingsPage]");
-        }
-
-        private static string Tap(PhoneDriver phone, string element, string expected)
-        {
-            phone.Send("tap " + phone.Find(element));
-            return phone.WaitFor(expected);
         }
 
         #endregion

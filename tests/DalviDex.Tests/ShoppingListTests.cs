@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using DalviDex.Phone;
 using Xunit;
+using static DalviDex.Tests.PhoneSteps;
 
 namespace DalviDex.Tests
 {
@@ -135,17 +136,10 @@ namespace DalviDex.Tests
         private static PhoneDriver OpenLists(PhoneDriver phone, bool firstStart)
         {
             if (firstStart)
-            {
-                phone.WaitFor("[WelcomeMelraniaPage]", 60000);
-                Tap(phone, "Comenzar", "[MainHubPage]");
-            }
+                Anonymous(phone);
             else
-            {
                 phone.WaitFor("[MainHubPage]", 60000);
-            }
-            phone.Send("menu");
-            phone.WaitFor("Lista de compras | ");
-            Tap(phone, "Lista de compras | ", "[ShoppingListPage]");
+            OpenFromMenu(phone, "Lista de compras | ", "[ShoppingListPage]");
             return phone;
         }
 
@@ -162,25 +156,6 @@ namespace DalviDex.Tests
             Type(phone, "[entry] Producto:", name);
             Type(phone, "[entry] Cantidad:", quantity);
             Tap(phone, "[button] Agregar\n", name + " | Cantidad: " + quantity + " | Pendiente");
-        }
-
-        /// <summary>Taps the element whose line holds the text ("\n" marks the line's end).</summary>
-        private static string Tap(PhoneDriver phone, string element, string expected)
-        {
-            phone.Send("tap " + Number(phone, element));
-            return phone.WaitFor(expected);
-        }
-
-        private static void Type(PhoneDriver phone, string entry, string text)
-        {
-            phone.Send("type " + Number(phone, entry) + " " + text);
-            phone.WaitFor(text);
-        }
-
-        private static int Number(PhoneDriver phone, string text)
-        {
-            var line = (phone.Screen + "\n").Split('\n').Select(l => l + "\n").First(l => l.Contains("] ") && l.Contains(text));
-            return int.Parse(line.Substring(0, line.IndexOf('.')).Trim());
         }
 
         /// <summary>Waits for a screen that shows the first text and no longer the second.</summary>

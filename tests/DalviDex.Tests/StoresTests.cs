@@ -1,5 +1,6 @@
 using DalviDex.Phone;
 using Xunit;
+using static DalviDex.Tests.PhoneSteps;
 
 namespace DalviDex.Tests
 {
@@ -122,24 +123,8 @@ namespace DalviDex.Tests
 
         private static PhoneDriver OpenStores(PhoneDriver phone)
         {
-            phone.WaitFor("[WelcomeMelraniaPage]", 60000);
-            Tap(phone, "Comenzar", "[MainHubPage]");
-            phone.Send("menu");
-            phone.WaitFor("Tiendas | ");
-            Tap(phone, "Tiendas | ", "Melrania Andino");
+            OpenFromMenu(Anonymous(phone), "Tiendas | ", "Melrania Andino");
             return phone;
-        }
-
-        private static string Tap(PhoneDriver phone, string element, string expected)
-        {
-            phone.Send("tap " + phone.Find(element));
-            return phone.WaitFor(expected);
-        }
-
-        private static void Pick(PhoneDriver phone, string picker, int option, string expected)
-        {
-            phone.Send("pick " + phone.Find(picker) + " " + option);
-            phone.WaitFor(expected);
         }
 
         #endregion
