@@ -1,6 +1,4 @@
-using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.ViewModels.Domain;
-using CommonServiceLocator;
 using Xamarin.Forms;
 
 namespace DalviDex.Cross.Pages
@@ -13,14 +11,12 @@ namespace DalviDex.Cross.Pages
 		}
 
 		/// <summary>
-		/// The tapped alliance becomes the redemption's selected content; GetAllianceDetail fills it
-		/// and opens the redemption page.
+		/// The tapped item opens its detail (ViewDetails, by its content type).
 		/// </summary>
 		private void OnAllianceTapped(object sender, ItemTappedEventArgs e)
 		{
 			((ListView)sender).SelectedItem = null;
-			ServiceLocator.Current.GetInstance<IRedemptionPageViewModel>().SelectedRedemption = (ContentViewModel)e.Item;
-			ServiceLocator.Current.GetInstance<IAlliancesPageViewModel>().GetAllianceDetail();
+			((ContentViewModel)e.Item).ViewDetailsCommand.Execute(null);
 		}
 	}
 }

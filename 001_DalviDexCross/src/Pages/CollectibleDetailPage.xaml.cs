@@ -1,6 +1,4 @@
-using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.ViewModels.Domain;
-using CommonServiceLocator;
 using Xamarin.Forms;
 
 namespace DalviDex.Cross.Pages
@@ -13,14 +11,12 @@ namespace DalviDex.Cross.Pages
 		}
 
 		/// <summary>
-		/// GetCollectibleProductDetail loads the selected product and opens its detail.
+		/// The tapped item opens its detail (ViewDetails, by its content type).
 		/// </summary>
 		private void OnProductTapped(object sender, ItemTappedEventArgs e)
 		{
 			((ListView)sender).SelectedItem = null;
-			var collectiblesPage = ServiceLocator.Current.GetInstance<ICollectiblesPageViewModel>();
-			collectiblesPage.SelectedCollectibleProduct = (ContentViewModel)e.Item;
-			collectiblesPage.GetCollectibleProductDetail();
+			((ContentViewModel)e.Item).ViewDetailsCommand.Execute(null);
 		}
 	}
 }

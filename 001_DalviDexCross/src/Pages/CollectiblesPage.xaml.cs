@@ -1,6 +1,4 @@
-using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.ViewModels.Domain;
-using CommonServiceLocator;
 using Xamarin.Forms;
 
 namespace DalviDex.Cross.Pages
@@ -13,14 +11,12 @@ namespace DalviDex.Cross.Pages
 		}
 
 		/// <summary>
-		/// GetCollectibleCards loads the cards of the selected campaign and opens them.
+		/// The tapped item opens its detail (ViewDetails, by its content type).
 		/// </summary>
 		private void OnCollectibleTapped(object sender, ItemTappedEventArgs e)
 		{
 			((ListView)sender).SelectedItem = null;
-			var collectiblesPage = ServiceLocator.Current.GetInstance<ICollectiblesPageViewModel>();
-			collectiblesPage.SelectedCollectible = (ContentViewModel)e.Item;
-			collectiblesPage.GetCollectibleCards();
+			((ContentViewModel)e.Item).ViewDetailsCommand.Execute(null);
 		}
 	}
 }

@@ -1,6 +1,4 @@
-using DalviDex.Logic.Contracts.ViewModels;
 using DalviDex.Logic.ViewModels.Domain;
-using CommonServiceLocator;
 using Xamarin.Forms;
 
 namespace DalviDex.Cross.Pages
@@ -13,14 +11,12 @@ namespace DalviDex.Cross.Pages
 		}
 
 		/// <summary>
-		/// GetCouponDetail builds the barcode of the selected coupon and opens its detail.
+		/// The tapped item opens its detail (ViewDetails, by its content type).
 		/// </summary>
 		private void OnCouponTapped(object sender, ItemTappedEventArgs e)
 		{
 			((ListView)sender).SelectedItem = null;
-			var couponsPage = ServiceLocator.Current.GetInstance<IPersonalCouponsPageViewModel>();
-			couponsPage.SelectedCoupon = (ContentViewModel)e.Item;
-			couponsPage.GetCouponDetail();
+			((ContentViewModel)e.Item).ViewDetailsCommand.Execute(null);
 		}
 	}
 }

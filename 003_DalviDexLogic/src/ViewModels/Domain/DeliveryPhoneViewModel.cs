@@ -8,11 +8,5 @@ namespace DalviDex.Logic.ViewModels.Domain
         public string City { get; set; }
 
         public string PhoneNumber { get; set; }
-
-        public override string ToString()
-        {
-            // A picker that displays the item by its string shows City.
-            return City;
-        }
     }
 }

@@ -10,11 +10,5 @@ namespace DalviDex.Logic.ViewModels.Domain
         public string Name { get; set; }
 
         public DocumentType Type { get; set; }
-
-        public override string ToString()
-        {
-            // A picker that displays the item by its string shows Name.
-            return Name;
-        }
     }
 }

@@ -20,11 +20,5 @@ namespace DalviDex.Logic.ViewModels.Domain
         /// Distance in kilometres to the point it was last measured from
         /// </summary>
         public double Distance { get; set; }
-
-        public override string ToString()
-        {
-            // A picker that displays the item by its string shows Name.
-            return Name;
-        }
     }
 }

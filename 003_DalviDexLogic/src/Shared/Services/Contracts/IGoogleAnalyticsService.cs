@@ -1,5 +1,3 @@
-using System.Threading.Tasks;
-
 namespace DalviDex.Shared.Services.Contracts
 {
     /// <summary>
@@ -7,10 +5,5 @@ namespace DalviDex.Shared.Services.Contracts
     /// </summary>
     public interface IGoogleAnalyticsService
     {
-        Task TrackPage(string cid, string pageTitle, string eventId);
-
-        Task TrackEvent(string cid, string category, string action);
-
-        Task TrackException(string cid, string description, bool isFatal);
     }
 }
