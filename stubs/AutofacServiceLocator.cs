@@ -13,7 +13,7 @@ namespace Autofac.Extras.CommonServiceLocator
 
         public AutofacServiceLocator(IComponentContext container)
         {
-            this.container = container ?? throw new ArgumentNullException(nameof(container));
+            this.container = container;
         }
 
         protected override object DoGetInstance(Type serviceType, string key)

@@ -1,10 +1,8 @@
 // Stand-in for Plugin.Geolocator (Xam.Plugin.Geolocator, NuGet package not served here):
 // CrossGeolocator.Current with the members DalviDex.Cross.Services.GeolocatorService calls.
-// The device's position is GeolocatorImplementation.CurrentPosition: set by the phone, or read at
-// start from the environment variable PHONE_POSITION as "latitude,longitude" (e.g.
-// "6.2442,-75.5812"). While no position is set, location counts as turned off.
+// The device's position is GeolocatorImplementation.CurrentPosition, which the stand-in phone sets
+// at start (its --position or PHONE_POSITION). While no position is set, location counts as turned off.
 using System;
-using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Geolocator.Abstractions;
@@ -73,36 +71,22 @@ namespace Plugin.Geolocator
 
     public class GeolocatorImplementation : IGeolocator
     {
-        private static Position currentPosition = Parse(Environment.GetEnvironmentVariable("PHONE_POSITION"));
-
-        /// <summary>
-        /// The device's position; null means no fix (location turned off). Setting it while
-        /// listening reports the change.
-        /// </summary>
-        public static Position CurrentPosition
-        {
-            get { return currentPosition; }
-            set
-            {
-                currentPosition = value;
-                var implementation = (GeolocatorImplementation)CrossGeolocator.Current;
-                if (implementation.IsListening && value != null)
-                    implementation.PositionChanged?.Invoke(implementation, new PositionEventArgs(value));
-            }
-        }
+        /// <summary>The device's position; null means no fix (location turned off).</summary>
+        public static Position CurrentPosition { get; set; }
 
         public event EventHandler<PositionErrorEventArgs> PositionError;
-        public event EventHandler<PositionEventArgs> PositionChanged;
+        // The position does not move while the app runs: no change is ever reported.
+        public event EventHandler<PositionEventArgs> PositionChanged { add { } remove { } }
 
         public double DesiredAccuracy { get; set; } = 100;
         public bool IsListening { get; private set; }
         public bool SupportsHeading => false;
         public bool IsGeolocationAvailable => true;
-        public bool IsGeolocationEnabled => currentPosition != null;
+        public bool IsGeolocationEnabled => CurrentPosition != null;
 
         public Task<Position> GetPositionAsync(int timeoutMilliseconds = Timeout.Infinite, CancellationToken? token = null, bool includeHeading = false)
         {
-            var position = currentPosition;
+            var position = CurrentPosition;
             if (position == null)
                 PositionError?.Invoke(this, new PositionErrorEventArgs(GeolocationError.PositionUnavailable));
             return Task.FromResult(position == null ? null : new Position(position.Latitude, position.Longitude));
@@ -118,17 +102,6 @@ namespace Plugin.Geolocator
         {
             IsListening = false;
             return Task.FromResult(true);
-        }
-
-        private static Position Parse(string text)
-        {
-            var parts = (text ?? string.Empty).Split(',');
-            double latitude, longitude;
-            if (parts.Length == 2 &&
-                double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out latitude) &&
-                double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out longitude))
-                return new Position(latitude, longitude);
-            return null;
         }
     }
 }

@@ -17,7 +17,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public bool MainLauncher { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
     }
 
@@ -108,16 +107,11 @@ namespace Android.App
 
     public enum ProgressDialogStyle
     {
-        Spinner = 0,
-        Horizontal = 1
-    }
-
-    public class Dialog
-    {
+        Spinner = 0
     }
 
     /// <summary>Shown on the phone's screen as a busy line with its message.</summary>
-    public class ProgressDialog : Dialog
+    public class ProgressDialog
     {
         private string message;
 
@@ -153,15 +147,11 @@ namespace Android.App
         }
     }
 
-    public class AlertDialog : Dialog
+    public class AlertDialog
     {
-        public const int ButtonPositive = -1;
-        public const int ButtonNegative = -2;
-
         public class Builder
         {
             private readonly List<KeyValuePair<string, EventHandler<DialogClickEventArgs>>> buttons = new List<KeyValuePair<string, EventHandler<DialogClickEventArgs>>>();
-            private readonly List<int> which = new List<int>();
             private string title;
             private string message;
 
@@ -189,14 +179,12 @@ namespace Android.App
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
                 buttons.Add(new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler));
-                which.Add(ButtonPositive);
                 return this;
             }
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
                 buttons.Add(new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler));
-                which.Add(ButtonNegative);
                 return this;
             }
 
@@ -209,7 +197,7 @@ namespace Android.App
                 {
                     var handler = buttons[index].Value;
                     if (handler != null)
-                        handler(dialog, new DialogClickEventArgs(which[index]));
+                        handler(dialog, new DialogClickEventArgs());
                 };
                 if (Host.Screen != null)
                     Host.Screen.ShowAlert(title, message, texts, answer);

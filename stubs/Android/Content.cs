@@ -33,12 +33,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 }
 
@@ -46,15 +40,10 @@ namespace Android.Content.PM
 {
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
-        Portrait = 1,
         SensorPortrait = 7
     }
 
     public enum Permission
     {
-        Denied = -1,
-        Granted = 0
     }
 }

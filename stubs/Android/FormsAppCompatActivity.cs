@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity (the Forms Android host) with
 // no renderer: pages live as Forms objects only. LoadApplication makes the app current and starts
 // it; Back, not handled by the pages, pops the modal or navigation page on top, as Forms does.
-using System;
 using System.Linq;
 using Android.Support.V7.App;
 
@@ -17,9 +16,6 @@ namespace Xamarin.Forms.Platform.Android
 
         protected void LoadApplication(Application application)
         {
-            if (application == null)
-                throw new ArgumentNullException(nameof(application));
-
             this.application = application;
             Application.Current = application;
             application.SendStart();

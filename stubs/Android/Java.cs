@@ -3,13 +3,10 @@ namespace Java.Lang.Reflect
 {
     public class Field
     {
-        private object value;
-
         public bool Accessible { get; set; }
 
         public void Set(object obj, object value)
         {
-            this.value = value;
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-ins for the Android-side libraries MainActivity calls: Gcm.Client (GcmClient: the
-// registration is recorded and reported on the phone's screen), Plugin.Permissions
+// registration is reported on the phone's screen), Plugin.Permissions
 // (PermissionsImplementation: no permission request is ever pending here),
 // ZXing.Net.Mobile.Forms.Android.Platform.Init and Xamarin.FormsMaps.Init (no renderers to set up).
-using System;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -12,8 +11,6 @@ namespace Gcm.Client
 {
     public static class GcmClient
     {
-        private static string registrationId;
-
         public static void CheckDevice(Context context)
         {
         }
@@ -24,24 +21,12 @@ namespace Gcm.Client
 
         public static void Register(Context context, params string[] senderIds)
         {
-            registrationId = "gcm-" + Guid.NewGuid().ToString("N");
             Android.Host.Report("notificaciones: registrado (" + string.Join(",", senderIds) + ")");
         }
 
         public static void UnRegister(Context context)
         {
-            registrationId = null;
             Android.Host.Report("notificaciones: registro eliminado");
-        }
-
-        public static bool IsRegistered(Context context)
-        {
-            return registrationId != null;
-        }
-
-        public static string GetRegistrationId(Context context)
-        {
-            return registrationId;
         }
     }
 }

@@ -35,8 +35,7 @@ namespace Android.Views
 {
     public enum Keycode
     {
-        Back = 4,
-        Menu = 82
+        Back = 4
     }
 
     public enum KeyEventActions

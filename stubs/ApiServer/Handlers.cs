@@ -17,8 +17,8 @@ namespace DalviDex.Stubs.ApiServer
         public IEnumerable<Endpoint> Endpoints() => new[]
         {
             new Endpoint("GetAnonymousTokenEndpoint", "POST", AnonymousToken, Bearer: false, Device: true),
-            new Endpoint("GetAnonymousRefreshTokenEndpoint", "POST", AnonymousRefresh, Bearer: false, Device: true),
-            new Endpoint("GetRefreshTokenEndpoint", "POST", UserRefresh, Bearer: false, Device: true),
+            new Endpoint("GetAnonymousRefreshTokenEndpoint", "POST", RefreshToken, Bearer: false, Device: true),
+            new Endpoint("GetRefreshTokenEndpoint", "POST", RefreshToken, Bearer: false, Device: true),
             new Endpoint("SaveKeyEndPoint", "POST", SaveKey, Device: true),
             new Endpoint("InitializeEndPoint", "GET", Initialize),
             new Endpoint("RecoverPasswordEndpoint", "GET", ResetPassword),
@@ -64,17 +64,11 @@ namespace DalviDex.Stubs.ApiServer
 
         Answer AnonymousToken(Call call) => Answer.Ok(TokenBody(Issue(call.DeviceId, null)));
 
-        /// <summary>The body is the app's stored Token; its refresh token must be one issued here.</summary>
-        Answer AnonymousRefresh(Call call)
-        {
-            var old = FindRefresh(call.Text("RefreshToken"));
-            if (old == null)
-                return Answer.Error(401, "RefreshTokenInvalid", "El token de actualización no es válido.");
-            return Answer.Ok(TokenBody(Refresh(old)));
-        }
-
-        /// <summary>Body { DocumentType, DocumentNumber, RefreshToken }: the document must be the token's client's.</summary>
-        Answer UserRefresh(Call call)
+        /// <summary>
+        /// Body the app's stored Token, or for a client { DocumentType, DocumentNumber, RefreshToken }:
+        /// the refresh token must be one issued here and the document, when given, the token's client's.
+        /// </summary>
+        Answer RefreshToken(Call call)
         {
             var old = FindRefresh(call.Text("RefreshToken"));
             if (old == null)
@@ -86,7 +80,7 @@ namespace DalviDex.Stubs.ApiServer
                 && (user.DocumentNumber != number || user.DocumentType != (call.Number("DocumentType") ?? user.DocumentType)))
                 return Answer.Error(401, "RefreshTokenInvalid", "El token de actualización no corresponde al cliente.");
 
-            return Answer.Ok(TokenBody(Refresh(old)));
+            return Answer.Ok(TokenBody(Issue(old.DeviceId, old.UserId, old.RefreshToken)));
         }
 
         /// <summary>X25519 with the app's public key; the shared key is kept for the device. Answers a bare ServerSecret.</summary>
@@ -312,13 +306,13 @@ namespace DalviDex.Stubs.ApiServer
             });
         }
 
-        Answer PromotionDetail(Call call)
-        {
-            var promotion = Data.GeneralPromotions.Concat(Data.CarouselPromotions).FirstOrDefault(p => p.Id == call.Value(0));
-            return promotion == null
-                ? Answer.Error(404, "NoDataFound", "La promoción no existe.")
-                : Answer.Ok(new { generalPromotion = promotion });
-        }
+        /// <summary>The body made of the item found, or a 404 with the code and description when there is none.</summary>
+        static Answer Found<T>(T item, Func<T, object> body, string description, string code = "NoDataFound") where T : class =>
+            item == null ? Answer.Error(404, code, description) : Answer.Ok(body(item));
+
+        Answer PromotionDetail(Call call) =>
+            Found(Data.GeneralPromotions.Concat(Data.CarouselPromotions).FirstOrDefault(p => p.Id == call.Value(0)),
+                promotion => new { generalPromotion = promotion }, "La promoción no existe.");
 
         IEnumerable<SegmentedEvent> EventsFor(UserRecord user) =>
             Data.SegmentedEvents.Where(e => e.EndDate >= DateTime.Now && (e.Segments.Count == 0 || e.Segments.Contains(user.SegmentId)));
@@ -332,51 +326,30 @@ namespace DalviDex.Stubs.ApiServer
         Answer PersonalPromotionDetail(Call call)
         {
             if (RequireUser(call) is Answer denied) return denied;
-            var item = EventsFor(call.User).FirstOrDefault(e => e.Id == call.Value(0));
-            return item == null
-                ? Answer.Error(404, "NoDataFound", "La promoción no existe.")
-                : Answer.Ok(new { segmentedPromotion = item });
+            return Found(EventsFor(call.User).FirstOrDefault(e => e.Id == call.Value(0)),
+                item => new { segmentedPromotion = item }, "La promoción no existe.");
         }
 
         Answer Alliances(Call call) => Answer.Ok(new { Alliances = Data.Alliances });
 
-        Answer AllianceDetail(Call call)
-        {
-            var alliance = Data.Alliances.FirstOrDefault(a => a.Id == call.Value(0));
-            return alliance == null
-                ? Answer.Error(404, "ErrorAllianceMissing", "La alianza no existe.")
-                : Answer.Ok(new { alliance });
-        }
+        Answer AllianceDetail(Call call) =>
+            Found(Data.Alliances.FirstOrDefault(a => a.Id == call.Value(0)), alliance => new { alliance }, "La alianza no existe.", "ErrorAllianceMissing");
 
         Answer Sweepstakes(Call call) => Answer.Ok(new { raffles = Data.Sweepstakes.Where(s => s.DrawDate >= DateTime.Today).ToList() });
 
-        Answer SweepstakeDetail(Call call)
-        {
-            var raffle = Data.Sweepstakes.FirstOrDefault(s => s.Id == call.Value(0));
-            return raffle == null
-                ? Answer.Error(404, "ErrorRaffleMissing", "El sorteo no existe.")
-                : Answer.Ok(new { raffle });
-        }
+        Answer SweepstakeDetail(Call call) =>
+            Found(Data.Sweepstakes.FirstOrDefault(s => s.Id == call.Value(0)), raffle => new { raffle }, "El sorteo no existe.", "ErrorRaffleMissing");
 
         Answer PointCatalog(Call call) => Answer.Ok(new { products = Data.Catalog });
 
-        Answer ProductCatalog(Call call)
-        {
-            var product = Data.Catalog.FirstOrDefault(p => p.Id == call.Value(0));
-            return product == null
-                ? Answer.Error(404, "NoDataFound", "El producto no existe.")
-                : Answer.Ok(new { product });
-        }
+        Answer ProductCatalog(Call call) =>
+            Found(Data.Catalog.FirstOrDefault(p => p.Id == call.Value(0)), product => new { product }, "El producto no existe.");
 
         Answer Collectibles(Call call) => Answer.Ok(new { continuityCampaigns = Data.Collectibles.OrderBy(c => c.Index).ToList() });
 
-        Answer CollectibleDetail(Call call)
-        {
-            var campaign = Data.Collectibles.FirstOrDefault(c => c.Id == call.Value(0));
-            return campaign == null
-                ? Answer.Error(404, "NoDataFound", "El coleccionable no existe.")
-                : Answer.Ok(new { products = Data.CollectibleProducts.Where(p => p.CampaignId == campaign.Id).ToList() });
-        }
+        Answer CollectibleDetail(Call call) =>
+            Found(Data.Collectibles.FirstOrDefault(c => c.Id == call.Value(0)),
+                campaign => new { products = Data.CollectibleProducts.Where(p => p.CampaignId == campaign.Id).ToList() }, "El coleccionable no existe.");
 
         /// <summary>The campaign with the stickers the client has collected in it (0 when anonymous).</summary>
         Answer CollectibleCards(Call call)
@@ -390,13 +363,8 @@ namespace DalviDex.Stubs.ApiServer
             return Answer.Ok(new { catalogContinuityCampaign = campaign, balanceStickers = stickers });
         }
 
-        Answer CollectibleProductDetail(Call call)
-        {
-            var product = Data.CollectibleProducts.FirstOrDefault(p => p.Id == call.Value(0));
-            return product == null
-                ? Answer.Error(404, "NoDataFound", "El producto no existe.")
-                : Answer.Ok(new { product });
-        }
+        Answer CollectibleProductDetail(Call call) =>
+            Found(Data.CollectibleProducts.FirstOrDefault(p => p.Id == call.Value(0)), product => new { product }, "El producto no existe.");
 
         Answer Notifications(Call call)
         {
@@ -475,7 +443,7 @@ namespace DalviDex.Stubs.ApiServer
             user.AvailablePoints -= points;
             user.Transactions.Add(new Transaction
             {
-                Id = "T-" + Crypto.NewCode(string.Empty, 8),
+                Id = Crypto.NewCode("T-", 8),
                 Date = DateTime.Now,
                 Concept = concept,
                 Shop = shop,
@@ -644,10 +612,8 @@ namespace DalviDex.Stubs.ApiServer
         Answer RedemptionDetail(Call call, int conceptType)
         {
             if (RequireUser(call) is Answer denied) return denied;
-            var redemption = call.User.Redemptions.FirstOrDefault(r => r.Id == call.Value(0) && r.ConceptType == conceptType);
-            return redemption == null
-                ? Answer.Error(404, "NoDataFound", "La redención no existe.")
-                : Answer.Ok(new { Redemption = WithExpiry(redemption) });
+            return Found(call.User.Redemptions.FirstOrDefault(r => r.Id == call.Value(0) && r.ConceptType == conceptType),
+                redemption => new { Redemption = WithExpiry(redemption) }, "La redención no existe.");
         }
 
         /// <summary>Body Redemption, with idRedemption and code filled: the redemption is e-mailed to the client.</summary>

@@ -205,30 +205,15 @@ namespace DalviDex.Stubs.ApiServer
 
         #region Tokens
 
-        public Session Issue(string deviceId, string userId)
+        /// <summary>A new access token; a refresh stays on its refresh token, which is valid for the run.</summary>
+        public Session Issue(string deviceId, string userId, string refreshToken = null)
         {
             var session = new Session
             {
                 AccessToken = Crypto.NewToken(),
-                RefreshToken = Crypto.NewToken(),
+                RefreshToken = refreshToken ?? Crypto.NewToken(),
                 DeviceId = deviceId,
                 UserId = userId,
-                Expires = DateTimeOffset.UtcNow.Add(TokenLifetime)
-            };
-            byAccess[session.AccessToken] = session;
-            byRefresh[session.RefreshToken] = session;
-            return session;
-        }
-
-        /// <summary>A new access token for the same refresh token (which stays valid for the run).</summary>
-        public Session Refresh(Session old)
-        {
-            var session = new Session
-            {
-                AccessToken = Crypto.NewToken(),
-                RefreshToken = old.RefreshToken,
-                DeviceId = old.DeviceId,
-                UserId = old.UserId,
                 Expires = DateTimeOffset.UtcNow.Add(TokenLifetime)
             };
             byAccess[session.AccessToken] = session;
@@ -241,13 +226,11 @@ namespace DalviDex.Stubs.ApiServer
 
         /// <summary>
         /// Body SecurityService.SaveToken parses as its Token: ExpiresIn is an absolute Unix time in
-        /// seconds. The access token goes under both "token" (the name the login answers use) and
-        /// "accessToken".
+        /// seconds; the access token is "token".
         /// </summary>
         public static Dictionary<string, object> TokenBody(Session session) => new()
         {
             ["token"] = session.AccessToken,
-            ["accessToken"] = session.AccessToken,
             ["refreshToken"] = session.RefreshToken,
             ["expiresIn"] = session.Expires.ToUnixTimeSeconds()
         };
