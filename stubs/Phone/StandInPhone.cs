@@ -187,6 +187,10 @@ namespace DalviDex.Phone
         {
             if (exited)
                 return;
+            // Refreshes run only when no work waits, so work that ran since the last one (a list
+            // refilled with new items) may have replaced what the numbers point at: read the
+            // screen again first, so the line reaches what is on screen now.
+            Refresh();
             Write("> " + line);
             forcePrint = true;
             if (dialogs.Count > 0)
@@ -315,14 +319,22 @@ namespace DalviDex.Phone
 
         #region IPhoneScreen
 
+        // On the UI thread the dialog shows or goes at once, as Android's does, so no screen
+        // printed meanwhile shows a page whose load has begun without its progress.
         public void ShowProgress(string message)
         {
-            ui.Post(() => progress = message ?? string.Empty);
+            if (ui.IsCurrent)
+                progress = message ?? string.Empty;
+            else
+                ui.Post(() => progress = message ?? string.Empty);
         }
 
         public void HideProgress()
         {
-            ui.Post(() => progress = null);
+            if (ui.IsCurrent)
+                progress = null;
+            else
+                ui.Post(() => progress = null);
         }
 
         public void ShowAlert(string title, string message, string[] buttons, Action<int> answer)

@@ -140,6 +140,8 @@ namespace DalviDex.Tests
             else
                 phone.WaitFor("[MainHubPage]", 60000);
             OpenFromMenu(phone, "Lista de compras | ", "[ShoppingListPage]");
+            // The lists load under a progress and then close the page's forms: wait for the end.
+            WaitWithout(phone, "[ShoppingListPage]", "[progress]");
             return phone;
         }
 
