@@ -1,4 +1,3 @@
-using System;
 using DalviDex.Logic.ViewModels.Domain;
 using Xamarin.Forms;
 
@@ -18,21 +17,6 @@ namespace DalviDex.Cross.Pages
 			App.Navigator.BarBackgroundColor = (Color)Application.Current.Resources["NavigationBarColor"];
 			App.Navigator.BarTextColor = (Color)Application.Current.Resources["NavigationBarTextColor"];
 			Detail = App.Navigator;
-			IsPresentedChanged += OnIsPresentedChanged;
-		}
-
-		/// <summary>
-		/// The menu lists are replaced without change notification (after a sign-in or sign-out),
-		/// so the menu reads them again each time it opens.
-		/// </summary>
-		void OnIsPresentedChanged(object sender, EventArgs e)
-		{
-			if (IsPresented)
-			{
-				var context = Flyout.BindingContext;
-				Flyout.BindingContext = null;
-				Flyout.BindingContext = context;
-			}
 		}
 
 		void OnOptionTapped(object sender, ItemTappedEventArgs e)

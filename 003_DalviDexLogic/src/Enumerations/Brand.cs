@@ -6,9 +6,9 @@ namespace DalviDex.Logic.Enumerations
     public enum Brand
     {
         /// <summary>
-        /// Exito is 0, so an unset Brand reads as Exito.
+        /// Zalvenex is 0, so an unset Brand reads as Zalvenex.
         /// </summary>
-        Exito = 0,
+        Zalvenex = 0,
 
         /// <summary>
         /// Marca Melrania.

@@ -15,8 +15,7 @@ namespace DalviDex.Logic.Helpers
     {
         /// <summary>
         /// Copies field by field into the existing instance, so views bound to inMemoryUser see the
-        /// changes. Password, DocumentType, ShowTerms and PointsUpdatedDate are not copied, nor the
-        /// notifications flag, which the server keeps (InitializeParameters).
+        /// changes. Password, ShowTerms, PointsUpdatedDate and HasNotificationsEnabled are not copied.
         /// </summary>
         internal static void CloneUser(UserViewModel inMemoryUser, UserViewModel userSaved)
         {
@@ -26,6 +25,7 @@ namespace DalviDex.Logic.Helpers
             inMemoryUser.MobileNumber = userSaved.MobileNumber;
             inMemoryUser.Email = userSaved.Email;
             inMemoryUser.DocumentNumber = userSaved.DocumentNumber;
+            inMemoryUser.DocumentType = userSaved.DocumentType;
             inMemoryUser.PointsAvailable = userSaved.PointsAvailable;
             inMemoryUser.PointsExpirationDate = userSaved.PointsExpirationDate;
             inMemoryUser.PointsToExpire = userSaved.PointsToExpire;
@@ -442,6 +442,7 @@ namespace DalviDex.Logic.Helpers
             contentViewModel.Content = alliance.Description;
             contentViewModel.Image = alliance.Image;
             contentViewModel.Title = alliance.Title;
+            contentViewModel.Subtitle = alliance.Subtitle;
             contentViewModel.Type = Enumerations.ContentType.Alliance;
             contentViewModel.TermsConditions = alliance.TermsConditions;
             contentViewModel.SocialNetworksLink = alliance.SocialNetworksLink;
@@ -1085,6 +1086,7 @@ namespace DalviDex.Logic.Helpers
                 {
                     Id = customProduct.Id,
                     Name = customProduct.Name,
+                    PLU = customProduct.PLU,
                     Quantity = customProduct.Quantity.ToString(),
                     Selected = customProduct.Selected
                 });

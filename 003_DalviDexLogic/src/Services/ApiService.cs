@@ -943,23 +943,16 @@ namespace DalviDex.Logic.Services
             return jsonService.Deserialize<ResponseBase>(stringResult);
         }
 
-        /// <summary>
-        /// No request is sent here. The endpoint setting is read but not used, and the data comes
-        /// from the "RecommendedProductsSource" setting. The locally built response with body "[]"
-        /// is what gets attached as HttpResponse.
-        /// </summary>
         public async Task<RecommendedProductsResponse> GetRecommendedProducts()
         {
             string url = settingsService.GetSetting("RecommendedProductsEndPoint");
-            HttpResponseMessage response = new HttpResponseMessage() {Content= new StringContent("[]")};
+            HttpResponseMessage response = await restClientService.GetAsync(url);
 
             if (response.Content == null)
                 return new RecommendedProductsResponse() { Result = GetDefaultError(), HttpResponse = GetBadRequestResponse() };
 
-            var stringResult = settingsService.GetSetting("RecommendedProductsSource");
+            var stringResult = await response.Content.ReadAsStringAsync();
 
-            // If the source setting is empty, this returns a NoContent result with no errors
-            // instead of deserializing.
             if (string.IsNullOrEmpty(stringResult))
                 return new RecommendedProductsResponse() { Result = new MessagesContainer() { HasErrors = false }, HttpResponse = GetNoContentResponse() };
 

@@ -196,6 +196,7 @@ namespace DalviDex.Logic.ViewModels.Domain
             // whatever instance the locator hands out now is the one that receives the terms.
             this.termsAndConditionsPage = ServiceLocator.Current.GetInstance<IContentTermsPageViewModel>();
             this.termsAndConditionsPage.TermsAndConditions = this.Terms;
+            this.termsAndConditionsPage.PageTitle = this.Title;
             this.termsAndConditionsPage.OpenTerms("ContentTerms");
         }
 

@@ -55,10 +55,10 @@ namespace DalviDex.Logic.ViewModels.Pages
         {
             get
             {
-                // Any SiteId other than "melrania" is treated as Exito.
+                // Any SiteId other than "melrania" is treated as Zalvenex.
                 return this.settingsService.GetSetting("SiteId").Equals("melrania") ?
                                                   Brand.Melrania :
-                                                  Brand.Exito;
+                                                  Brand.Zalvenex;
             }
         }
 
@@ -141,7 +141,7 @@ namespace DalviDex.Logic.ViewModels.Pages
                     {
                         switch (Brand)
                         {
-                            case Brand.Exito:
+                            case Brand.Zalvenex:
                                 this.navigationService.NavigateTo("Welcome");
                                 break;
                             case Brand.Melrania:

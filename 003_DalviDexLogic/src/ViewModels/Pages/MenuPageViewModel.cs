@@ -169,7 +169,7 @@ namespace DalviDex.Logic.ViewModels.Pages
             {
                 // Reads the setting each time it is asked. GetSetting must not return null here,
                 // or Equals throws.
-                return settingsService.GetSetting("SiteId").Equals("carulla");
+                return settingsService.GetSetting("SiteId").Equals("melrania");
             }
         }
 
@@ -190,9 +190,6 @@ namespace DalviDex.Logic.ViewModels.Pages
             {
                 var menuOptions = new List<MenuItem>();
 
-                // Options is replaced by a new collection rather than cleared, and it does not
-                // raise a change notification. A view that is already bound keeps the old list
-                // until it reads the property again.
                 Options = new ObservableCollection<MenuItemViewModel>();
 
                 // Anonymous customers get their own menu source; signed-in customers get the
@@ -227,6 +224,10 @@ namespace DalviDex.Logic.ViewModels.Pages
                     var passwordWebsite = settingsService.GetStorageValue("PasswordWebsite", string.Empty);
                     ViewModelHelper.SetMenuOptions(MyAccountMenuOptions, myAccountMenuOptions, User, passwordWebsite);
                 }
+
+                RaisePropertyChanged("Options");
+                RaisePropertyChanged("AnonymousTutorialSteps");
+                RaisePropertyChanged("MyAccountMenuOptions");
             }
             catch
             {
@@ -587,12 +588,13 @@ namespace DalviDex.Logic.ViewModels.Pages
                 }
 
                 // Navigation happens whether the save succeeded or failed. The store page returns
-                // to where it came from; every other context goes to Main. The context is reset in
-                // both cases.
+                // to where it came from and loads its stores again; every other context goes to
+                // Main. The context is reset in both cases.
                 if (CityContext == SelectCityContext.StorePage)
                 {
                     CityContext = SelectCityContext.None;
                     navigationService.GoBack();
+                    await ServiceLocator.Current.GetInstance<IStoresPageViewModel>().LoadStores();
                 }
                 else
                 {

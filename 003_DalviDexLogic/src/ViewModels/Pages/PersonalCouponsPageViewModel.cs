@@ -168,8 +168,7 @@ namespace DalviDex.Logic.ViewModels.Pages
                 dialogService.ShowProgress();
                 // Writes the field directly, so no PropertyChanged is raised for StreamBarcode.
                 // The detail page must read the stream when it opens. The barcode is Code128, with
-                // 500 and 200 passed as width and height. Code holds the code in groups of four
-                // for display, so the groups are joined again for the barcode.
+                // 500 and 200 passed as width and height.
                 streamBarcode = barCodeService.ConvertImageStream(SelectedCoupon.Code.Replace(" ", string.Empty), 500, 200, Enumerations.BarcodeType.Code128);
                 // Navigation happens only after the barcode was made; a failure to encode shows
                 // the error and stays on the page.

@@ -57,8 +57,8 @@ namespace DalviDex.Logic.ViewModels.Pages
             }
             set
             {
-                // Has no change notification. LoadPointCatalog sets the field and raises the event
-                // itself.
+                // Has no change notification. LoadPointCatalog and GetProductCatalog set the field
+                // and raise the event themselves.
                 userPoints = value;
             }
         }
@@ -196,9 +196,10 @@ namespace DalviDex.Logic.ViewModels.Pages
                     return;
                 }
 
-                // This local hides the userPoints field. It reads the cached balance without
-                // fetching it again, with zero on error as in LoadPointCatalog.
-                var userPoints = menuPage.HasPointsError ? 0 : menuPage.User.PointsAvailable;
+                // Reads the cached balance without fetching it again, with zero on error as in
+                // LoadPointCatalog.
+                userPoints = menuPage.HasPointsError ? 0 : menuPage.User.PointsAvailable;
+                RaisePropertyChanged("UserPoints");
                 ViewModelHelper.SetProductCatalog(selectedPointCatalog, response.Product, userPoints);
                 navigationService.NavigateTo("PointsCatalogDetail");
                 // The detail metric is logged only after navigating, so a failed load is never

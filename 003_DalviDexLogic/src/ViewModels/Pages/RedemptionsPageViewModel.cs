@@ -123,6 +123,7 @@ namespace DalviDex.Logic.ViewModels.Pages
             // SelectedRedemption must be set before this command runs; with nothing selected this
             // line throws a null reference exception outside any try block.
             termsAndConditionsPage.TermsAndConditions = SelectedRedemption.Terms;
+            termsAndConditionsPage.PageTitle = SelectedRedemption.Title;
             termsAndConditionsPage.OpenTerms("ContentTermsPage");
         }
 

@@ -287,8 +287,7 @@ namespace DalviDex.Logic.ViewModels.Pages
         protected override void ValidateSelf()
         {
             // Only the service search has a rule; a city search adds no validation errors here, so
-            // an empty SelectedCity is not caught. With no type chosen the search itself fails and
-            // shows the generic error.
+            // an empty SelectedCity is not caught.
             switch (this.SelectedType?.Type)
             {
                 case SearchType.Service:

@@ -169,8 +169,9 @@ namespace DalviDex.Logic.ViewModels.Pages
                     return;
                 }
 
-                ViewModelHelper.SetStores(this.AllStores, response.Stores);
-                this.RaisePropertyChanged("AllStores");
+                var stores = new List<StoreViewModel>();
+                ViewModelHelper.SetStores(stores, response.Stores);
+                this.AllStores = stores;
 
                 // The search page measures distances from this point and shows these stores too.
                 this.searchStoresPage.AllStores = this.AllStores;
