@@ -1,9 +1,7 @@
-// Drives a stand-in phone from a test: starts it in this process (StartInProcess) or as its own
-// process (StartProcess), sends command lines and waits for screens. A screen is the block from a
-// line "==== title [PageType] ====" (or "==== ALERTA: ... ====") to the line "====".
-// Only one phone can run in a process at a time (Xamarin.Forms keeps one current application).
+// Drives a stand-in phone from a test: starts it as its own process (StartProcess), sends command
+// lines and waits for screens. A screen is the block from a line "==== title [PageType] ===="
+// (or "==== ALERTA: ... ====") to the line "====".
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -16,53 +14,6 @@ namespace DalviDex.Phone
     public sealed class PhoneDriver : IDisposable
     {
         #region Private Members
-
-        private sealed class LineReader : TextReader
-        {
-            private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-
-            public void Add(string line)
-            {
-                lines.Add(line);
-            }
-
-            public void Complete()
-            {
-                lines.CompleteAdding();
-            }
-
-            public override string ReadLine()
-            {
-                string line;
-                return lines.TryTake(out line, Timeout.Infinite) ? line : null;
-            }
-        }
-
-        private sealed class LineWriter : TextWriter
-        {
-            private readonly Action<string> onLine;
-            private readonly StringBuilder current = new StringBuilder();
-
-            public LineWriter(Action<string> onLine)
-            {
-                this.onLine = onLine;
-            }
-
-            public override Encoding Encoding => Encoding.UTF8;
-
-            public override void Write(char value)
-            {
-                if (value == '\n')
-                {
-                    onLine(current.ToString().TrimEnd('\r'));
-                    current.Clear();
-                }
-                else
-                {
-                    current.Append(value);
-                }
-            }
-        }
 
         private readonly object gate = new object();
         private readonly List<string> lines = new List<string>();
@@ -78,29 +29,6 @@ namespace DalviDex.Phone
         #endregion
 
         #region Start
-
-        /// <summary>Runs the phone on a thread of this process; args as the phone's command line.</summary>
-        public static PhoneDriver StartInProcess(params string[] args)
-        {
-            var driver = new PhoneDriver();
-            var input = new LineReader();
-            var output = new LineWriter(driver.OnLine);
-            driver.send = input.Add;
-            driver.close = input.Complete;
-            var thread = new Thread(() =>
-            {
-                try
-                {
-                    driver.ExitCode = StandInPhone.Run(input, output, args);
-                }
-                finally
-                {
-                    driver.exited.Set();
-                }
-            }) { IsBackground = true, Name = "phone" };
-            thread.Start();
-            return driver;
-        }
 
         /// <summary>Runs the phone as its own process (Phone.dll beside this assembly, through dotnet).</summary>
         public static PhoneDriver StartProcess(params string[] args)

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -83,7 +82,7 @@ namespace DalviDex.Tests
         [Fact]
         public void LoginOfAUserWithNoCityAndNoPositionAsksForTheCity()
         {
-            string storage = Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
+            string storage = ServerFixture.NewStorage();
             using (var phone = Anonymous(PhoneDriver.StartProcess("--storage", storage)))
             {
                 Login(phone, "ana.perez@correo.example", "AnaPerez9", "[LocationSettingsPage]");
@@ -227,7 +226,7 @@ namespace DalviDex.Tests
         [Fact]
         public void LogoutFromTheMenuLeavesTheAnonymousStateAndTheNextStartHasNoUser()
         {
-            string storage = Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
+            string storage = ServerFixture.NewStorage();
             using (var phone = Anonymous(server.StartPhone(storage)))
                 Login(phone, "laura.gomez@correo.example", "Melrania123", "Hola Laura");
 
@@ -273,24 +272,11 @@ namespace DalviDex.Tests
             phone.WaitFor(text);
         }
 
-        private static void OpenLogin(PhoneDriver phone)
-        {
-            OpenFromMenu(phone, "Iniciar sesión | ", "[LoginPage]");
-        }
-
         private static void OpenSignUp(PhoneDriver phone)
         {
             phone.Send("menu");
             phone.WaitFor("Regístrate | ");
             Tap(phone, "Regístrate | Únete", "[SignUpPage]");
-        }
-
-        private static string Login(PhoneDriver phone, string email, string password, string expected)
-        {
-            OpenLogin(phone);
-            Type(phone, "Correo electrónico:", email);
-            Type(phone, "Contraseña:", password);
-            return Tap(phone, "Ingresar", expected);
         }
 
         private static void FillSignUp(PhoneDriver phone, string name, string email, string document, string password)

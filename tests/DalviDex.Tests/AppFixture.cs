@@ -55,11 +55,16 @@ namespace DalviDex.Tests
             }
         }
 
+        /// <summary>A new, empty phone storage folder: a freshly installed app.</summary>
+        public static string NewStorage()
+        {
+            return Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
+        }
+
         /// <summary>A new phone with its own empty storage, started like Android starts the app.</summary>
         public PhoneDriver NewPhone(params string[] extras)
         {
-            string storage = Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
-            return StartPhone(storage, extras);
+            return StartPhone(NewStorage(), extras);
         }
 
         /// <summary>A phone on the given storage folder (a restart of the same phone).</summary>

@@ -19,13 +19,24 @@ namespace DalviDex.Tests
         /// <summary>A phone signed in (accepting the terms if asked), on a screen with the expected text.</summary>
         public static PhoneDriver LoggedIn(PhoneDriver phone, string email = "laura.gomez@correo.example", string password = "Melrania123", bool terms = false, string expected = "puntos disponibles")
         {
-            OpenFromMenu(Anonymous(phone), "Iniciar sesión | ", "[LoginPage]");
+            Login(Anonymous(phone), email, password, terms ? "[TermsPage]" : expected);
+            if (terms)
+                Tap(phone, "Aceptar", expected);
+            return phone;
+        }
+
+        /// <summary>Signs in from the side menu; returns the first screen with the expected text.</summary>
+        public static string Login(PhoneDriver phone, string email, string password, string expected)
+        {
+            OpenLogin(phone);
             Type(phone, "Correo electrónico:", email);
             Type(phone, "Contraseña:", password);
-            if (terms)
-                Tap(phone, "Ingresar", "[TermsPage]");
-            Tap(phone, terms ? "Aceptar" : "Ingresar", expected);
-            return phone;
+            return Tap(phone, "Ingresar", expected);
+        }
+
+        public static void OpenLogin(PhoneDriver phone)
+        {
+            OpenFromMenu(phone, "Iniciar sesión | ", "[LoginPage]");
         }
 
         public static string OpenFromMenu(PhoneDriver phone, string item, string expected)

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using DalviDex.Phone;
 using Xunit;
@@ -94,7 +93,7 @@ namespace DalviDex.Tests
         [Fact]
         public void FavouritesAreListedAndKeptAcrossARestart()
         {
-            string storage = NewStorage();
+            string storage = ServerFixture.NewStorage();
             using (var phone = NewLoggedIn(storage))
             {
                 AddFavourite(phone, "2x1 en café de origen", "Cancelar");
@@ -210,7 +209,7 @@ namespace DalviDex.Tests
         [Fact]
         public void ReminderOfAFavouriteIsRemovedAfterARestart()
         {
-            string storage = NewStorage();
+            string storage = ServerFixture.NewStorage();
             string id;
             using (var phone = NewLoggedIn(storage))
             {
@@ -260,7 +259,7 @@ namespace DalviDex.Tests
                 Assert.DoesNotContain("Bono de cumpleaños", hub);
 
                 // Ana María is Élite (segment 3): her events, not Laura's (segment 2).
-                LogIn(phone, "ana.perez@correo.example", "AnaPerez9", "Hola Ana María");
+                Login(phone, "ana.perez@correo.example", "AnaPerez9", "Hola Ana María");
                 Tap(phone, "Para ti");
                 var personal = phone.WaitFor("Domicilio gratis");
                 Assert.DoesNotContain("Bono de cumpleaños", personal);
@@ -319,29 +318,12 @@ namespace DalviDex.Tests
 
         #region Helpers
 
-        private static string NewStorage()
-        {
-            return Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
-        }
-
-        /// <summary>A phone past the welcome with user 1001 signed in, on the hub.</summary>
+        /// <summary>A phone past the welcome with user 1001 signed in, on the hub with its promotions.</summary>
         private PhoneDriver NewLoggedIn(string storage = null, params string[] extras)
         {
-            var phone = Anonymous(server.StartPhone(storage ?? NewStorage(), extras));
-            LogIn(phone, "laura.gomez@correo.example", "Melrania123", "Hola Laura");
-            return phone;
-        }
-
-        private static void LogIn(PhoneDriver phone, string email, string password, string greeting)
-        {
-            OpenMenuItem(phone, "Iniciar sesión");
-            phone.WaitFor("[LoginPage]");
-            phone.Send("type " + phone.Find("[entry] Correo") + " " + email);
-            phone.Send("type " + phone.Find("[entry] Contraseña") + " " + password);
-            phone.WaitFor(password);
-            Tap(phone, "Ingresar");
-            phone.WaitFor(greeting, 60000);
+            var phone = LoggedIn(server.StartPhone(storage ?? ServerFixture.NewStorage(), extras), expected: "Hola Laura");
             phone.WaitFor("2x1 en café de origen");
+            return phone;
         }
 
         private static void OpenMenuItem(PhoneDriver phone, string title)

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using DalviDex.Phone;
 using Xunit;
 using static DalviDex.Tests.PhoneSteps;
@@ -32,24 +30,15 @@ namespace DalviDex.Tests
                 Assert.Contains("Stickers coleccionados: 7", cards);
                 Assert.Contains("Sticker 7: coleccionado", cards);
                 Assert.Contains("Sticker 8: pendiente", cards);
+                Assert.DoesNotContain("Más información", cards);
 
                 string products = Tap(phone, "Ver productos", "Libro de aves de Colombia");
                 Assert.Contains("Peluche de oso de anteojos", products);
-                string detail = Tap(phone, "Rompecabezas del cóndor", "[CollectibleProductDetailPage]");
-                Assert.Contains("Stickers: 5", detail);
+                string detail = Tap(phone, "Rompecabezas del cóndor", "Stickers: 5");
+                Assert.Contains("[CollectibleProductDetailPage]", detail);
                 Assert.Contains("Puntos: 800", detail);
-            }
-        }
-
-        [Fact]
-        public void AProductNeedsTheStickersAndPointsAndALinkOnlyWhenItHasOne()
-        {
-            using (var phone = LoggedIn(server.NewPhone(), expected: "Hola Laura"))
-            {
-                OpenFromMenu(phone, "Coleccionables | ", "Vajilla de cerámica");
-                Assert.DoesNotContain("Más información", Tap(phone, "Álbum de fauna colombiana", "Sticker 10: pendiente"));
-                Tap(phone, "Ver productos", "Libro de aves de Colombia");
-                Assert.Contains("¡Ya puedes redimir este producto!", Tap(phone, "Rompecabezas del cóndor", "Stickers: 5"));
+                // Five stickers and 800 points needed, seven and 12.500 held.
+                Assert.Contains("¡Ya puedes redimir este producto!", detail);
                 phone.Send("back");
                 phone.WaitFor("[CollectibleDetailPage]");
                 // Ten stickers needed, seven collected.
@@ -86,7 +75,7 @@ namespace DalviDex.Tests
         [Fact]
         public void NotificationSettingsAreKeptOnTheServerAndAcrossARestart()
         {
-            string storage = Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
+            string storage = ServerFixture.NewStorage();
             using (var phone = LoggedIn(server.StartPhone(storage), expected: "Hola Laura"))
             {
                 OpenSettings(phone);
@@ -147,6 +136,13 @@ namespace DalviDex.Tests
                 // The shopping app is not installed: its store page opens.
                 phone.Send("tap " + phone.Find("Abrir la aplicación de compras"));
                 phone.WaitForLine(">> abre https://mundomelrania.example/compras/android");
+            }
+
+            using (var phone = Anonymous(server.NewPhone("--apps", "mundomelraniacompras")))
+            {
+                OpenFromMenu(phone, "Domicilios | ", "[DeliveryInfoMelraniaPage]");
+                phone.Send("tap " + phone.Find("Abrir la aplicación de compras"));
+                phone.WaitForLine(">> abre mundomelraniacompras://");
             }
         }
 

@@ -25,7 +25,7 @@ namespace DalviDex.Tests
         [Fact]
         public void ListsAndTheirProductsLastAcrossARestart()
         {
-            string storage = Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
+            string storage = ServerFixture.NewStorage();
             using (var phone = OpenLists(server.StartPhone(storage), true))
             {
                 NewList(phone, "Mercado semanal");
@@ -114,9 +114,10 @@ namespace DalviDex.Tests
         [Fact]
         public void RecommendedProductsAreShownAndBroughtIntoAList()
         {
-            using (var phone = OpenLists(server.NewPhone(), true))
+            string storage = ServerFixture.NewStorage();
+            using (var phone = OpenLists(server.StartPhone(storage), true))
             {
-                string recommended = Tap(phone, "Productos recomendados", "Arroz blanco 1 kg");
+                string recommended = Tap(phone, "Productos recomendados", "Arroz 1 kg");
                 Assert.Contains("[CustomShoppingListPage]", recommended);
                 Assert.Contains("Pan tajado", recommended);
                 phone.Send("back");
@@ -125,10 +126,15 @@ namespace DalviDex.Tests
                 NewList(phone, "Despensa");
                 AddProduct(phone, "Sal", "1");
                 string products = Tap(phone, "Agregar productos recomendados", "Pan tajado | Cantidad: 1 | Pendiente");
-                Assert.Contains("Arroz blanco 1 kg | Cantidad: 2 | Pendiente", products);
+                Assert.Contains("Arroz 1 kg | Cantidad: 2 | Pendiente", products);
                 Assert.Contains("Leche entera 1 L | Cantidad: 6 | Pendiente", products);
                 Assert.Contains("Sal | Cantidad: 1", products);
+                Tap(phone, "Marcar o desmarcar todos", "Pan tajado | Cantidad: 1 | Comprado");
             }
+
+            // Checking them all kept each product's code.
+            using (var db = new SQLite.SQLiteConnection(Path.Combine(storage, "DalviDex.db3")))
+                Assert.Equal("7701002", db.ExecuteScalar<string>("select PLU from ShoppingProduct where Name = ?", "Pan tajado"));
         }
 
         #region Helpers

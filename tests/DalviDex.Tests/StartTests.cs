@@ -1,5 +1,3 @@
-using System.IO;
-using System;
 using Xunit;
 
 namespace DalviDex.Tests
@@ -17,7 +15,7 @@ namespace DalviDex.Tests
         [Fact]
         public void FirstStartShowsTheWelcomeAndTheNextStartGoesToTheHub()
         {
-            string storage = Path.Combine(Path.GetTempPath(), "dalvidex-phone-" + Guid.NewGuid().ToString("N"));
+            string storage = ServerFixture.NewStorage();
             using (var phone = server.StartPhone(storage))
             {
                 phone.WaitFor("[WelcomeMelraniaPage]");
@@ -27,7 +25,7 @@ namespace DalviDex.Tests
 
             using (var phone = server.StartPhone(storage))
             {
-                string screen = phone.WaitFor("[MainHubPage]");
+                phone.WaitFor("[MainHubPage]");
                 Assert.DoesNotContain("Welcome", phone.Output);
             }
         }

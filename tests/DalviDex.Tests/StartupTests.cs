@@ -16,7 +16,7 @@ namespace DalviDex.Tests
             ServerFixture server = null;
             try
             {
-                using (var phone = PhoneDriver.StartProcess("--storage", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dalvidex-phone-" + System.Guid.NewGuid().ToString("N"))))
+                using (var phone = PhoneDriver.StartProcess("--storage", ServerFixture.NewStorage()))
                 {
                     Assert.Contains("ocurrió un error inesperado", phone.WaitFor("ALERTA", 60000));
                     phone.Send("1");

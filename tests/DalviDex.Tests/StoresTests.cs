@@ -32,6 +32,21 @@ namespace DalviDex.Tests
                 Assert.Contains("Cajero automático", detail);
                 Assert.Contains("Domicilios", detail);
             }
+
+            // No position: the stores of the city chosen when asked, then of the signed-in user's city.
+            using (var phone = Anonymous(PhoneDriver.StartProcess("--storage", ServerFixture.NewStorage())))
+            {
+                OpenFromMenu(phone, "Tiendas | ", "[LocationSettingsPage]");
+                Pick(phone, "Selecciona tu ciudad:", 1, "\"Medellín\"");
+                string medellin = Tap(phone, "Guardar", "Melrania Laureles");
+                Assert.Contains("[SearchStoresPage]", medellin);
+                Assert.DoesNotContain("Chapinero", medellin);
+
+                Login(phone, "laura.gomez@correo.example", "Melrania123", "Hola Laura");
+                string bogota = OpenFromMenu(phone, "Tiendas | ", "Melrania Chapinero");
+                Assert.DoesNotContain("Laureles", bogota);
+                Assert.Contains("Teléfono: 6015550102", Tap(phone, "Melrania Chapinero", "[StoreDetailPage]"));
+            }
         }
 
         [Fact]
