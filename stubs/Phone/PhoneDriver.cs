@@ -22,8 +22,6 @@ namespace DalviDex.Phone
         private StringBuilder block;
         private int echoes;
         private int sent;
-        private Action<string> send;
-        private Action close;
         private Process process;
 
         #endregion
@@ -63,13 +61,6 @@ namespace DalviDex.Phone
             };
             driver.process.BeginOutputReadLine();
             driver.process.BeginErrorReadLine();
-            var stdin = driver.process.StandardInput;
-            driver.send = line =>
-            {
-                stdin.WriteLine(line);
-                stdin.Flush();
-            };
-            driver.close = () => stdin.Close();
             return driver;
         }
 
@@ -101,7 +92,8 @@ namespace DalviDex.Phone
         {
             lock (gate)
                 sent++;
-            send(line);
+            process.StandardInput.WriteLine(line);
+            process.StandardInput.Flush();
         }
 
         /// <summary>
@@ -145,16 +137,16 @@ namespace DalviDex.Phone
             {
                 try
                 {
-                    send("quit");
-                    close();
+                    process.StandardInput.WriteLine("quit");
+                    process.StandardInput.Close();
                 }
                 catch (IOException)
                 {
                 }
-                if (!exited.Wait(10000) && process != null)
+                if (!exited.Wait(10000))
                     process.Kill(true);
             }
-            process?.Dispose();
+            process.Dispose();
         }
 
         #endregion
