@@ -93,10 +93,10 @@ namespace DalviDex.Tests
                 string settings = OpenSettings(phone);
                 Assert.Contains("Recibir notificaciones\n  2. [switch] no\n  3. [label] Desactivadas", settings);
 
-                // On again, with two categories.
-                Toggle(phone, "Recibir notificaciones", "[switch] sí");
-                Toggle(phone, "Promociones", "Promociones\n  6.   [switch] sí");
-                Toggle(phone, "Sorteos", "Sorteos\n 12.   [switch] sí");
+                // On again: nothing chosen is kept, so every category is on; one is turned off.
+                Toggle(phone, "Recibir notificaciones", "Sorteos\n 12.   [switch] sí");
+                Assert.Contains("Promociones\n  6.   [switch] sí", phone.Screen);
+                Toggle(phone, "Puntos y redenciones", "Puntos y redenciones\n  8.   [switch] no");
                 Assert.Contains("Activadas", Save(phone));
             }
 

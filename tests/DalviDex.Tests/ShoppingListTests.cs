@@ -137,6 +137,32 @@ namespace DalviDex.Tests
                 Assert.Equal("7701002", db.ExecuteScalar<string>("select PLU from ShoppingProduct where Name = ?", "Pan tajado"));
         }
 
+        [Fact]
+        public void LogoutDeletesEveryList()
+        {
+            string storage = ServerFixture.NewStorage();
+            using (var phone = LoggedIn(server.StartPhone(storage), expected: "Hola Laura"))
+            {
+                OpenFromMenu(phone, "Lista de compras | ", "[ShoppingListPage]");
+                WaitWithout(phone, "[ShoppingListPage]", "[progress]");
+                foreach (var name in new[] { "Mercado", "Asado" })
+                {
+                    NewList(phone, name);
+                    phone.Send("back");
+                    phone.WaitFor(name);
+                }
+
+                phone.Send("menu");
+                phone.WaitFor("Cerrar sesión");
+                Tap(phone, "Cerrar sesión", "¿Deseas cerrar tu sesión?");
+                phone.Send("Aceptar");
+                WaitWithout(phone, "Iniciar sesión | ", "[progress]");
+            }
+
+            using (var db = new SQLite.SQLiteConnection(Path.Combine(storage, "DalviDex.db3")))
+                Assert.Equal(0, db.ExecuteScalar<int>("select count(*) from ShoppingList"));
+        }
+
         #region Helpers
 
         private static PhoneDriver OpenLists(PhoneDriver phone, bool firstStart)

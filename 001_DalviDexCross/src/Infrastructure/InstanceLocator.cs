@@ -34,9 +34,8 @@ namespace DalviDex.Cross.Infrastructure
         }
         private void RegisterInstances()
         {
-            // Only the strings are created here; configurations is never assigned in this class,
-            // so the Configurations property returns null unless something else sets the field.
             resources = new LocalizedStrings();
+            configurations = new LocalConfigurations();
             var builder = new ContainerBuilder();
             #region ViewModels
 

@@ -212,8 +212,8 @@ namespace DalviDex.Cross.Services
                     case "ContentTermsPage":
                         Navigate(new ContentTermsPage());
                         break;
-                    // Passes "HideMenu" to the string overload of SetMainPage, which has no case
-                    // for it and falls through to the page-not-found message.
+                    // Passes "HideMenu" to the string overload of SetMainPage, which closes the
+                    // side menu.
                     case "HideMenu":
                         this.SetMainPage("HideMenu");
                         break;
@@ -291,8 +291,8 @@ namespace DalviDex.Cross.Services
         }
 
         /// <summary>
-        /// Maps a root key to a new root page; "Main" uses MainNavigatorPage directly and does not
-        /// replace App.Navigator.
+        /// Maps a root key to a new root page, and "HideMenu" to closing the side menu; "Main" uses
+        /// MainNavigatorPage directly and does not replace App.Navigator.
         /// </summary>
         private async void SetMainPage(string pageName)
         {
@@ -314,6 +314,10 @@ namespace DalviDex.Cross.Services
 
                 case "WelcomeMelrania":
                     this.SetMainPage(new WelcomeMelraniaPage());
+                    break;
+
+                case "HideMenu":
+                    ((FlyoutPage)Application.Current.MainPage).IsPresented = false;
                     break;
 
                 default:

@@ -72,8 +72,8 @@ namespace DalviDex.Logic.Services
         /// Cached list calls share one shape. A recent enough cache file wins and is reported as
         /// 200 OK. Null content gives a default error with 400. An empty body gives a non-error
         /// result with 204. Otherwise the body is deserialized, its real response is attached, and
-        /// the result is written to the cache file. Only the last path writes the cache, so errors
-        /// and empty bodies never replace a good cached copy.
+        /// the result of a success status is written to the cache file. Only that path writes the
+        /// cache, so errors and empty bodies never replace a good cached copy.
         /// </summary>
         public async Task<GeneralPromotionsResponse> GetGeneralPromotions()
         {
@@ -106,7 +106,8 @@ namespace DalviDex.Logic.Services
             // The saved object includes the HttpResponse that was just attached. What survives in
             // the file depends on how fileService serializes it, and a cache hit replaces it
             // anyway.
-            await fileService.SaveAsync<GeneralPromotionsResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<GeneralPromotionsResponse>(fileName, result);
 
             return result;
         }
@@ -135,7 +136,8 @@ namespace DalviDex.Logic.Services
             SegmentedEventsResponse result = jsonService.Deserialize<SegmentedEventsResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<SegmentedEventsResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<SegmentedEventsResponse>(fileName, result);
 
             return result;
         }
@@ -164,7 +166,8 @@ namespace DalviDex.Logic.Services
             AlliancesResponse result = jsonService.Deserialize<AlliancesResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<AlliancesResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<AlliancesResponse>(fileName, result);
 
             return result;
         }
@@ -193,7 +196,8 @@ namespace DalviDex.Logic.Services
             SweepstakesResponse result = jsonService.Deserialize<SweepstakesResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<SweepstakesResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<SweepstakesResponse>(fileName, result);
 
             return result;
         }
@@ -222,7 +226,8 @@ namespace DalviDex.Logic.Services
             RedemptionsResponse result = jsonService.Deserialize<RedemptionsResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<RedemptionsResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<RedemptionsResponse>(fileName, result);
 
             return result;
         }
@@ -251,7 +256,8 @@ namespace DalviDex.Logic.Services
             CollectibleResponse result = jsonService.Deserialize<CollectibleResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<CollectibleResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<CollectibleResponse>(fileName, result);
 
             return result;
         }
@@ -280,7 +286,8 @@ namespace DalviDex.Logic.Services
             PointCatalogResponse result = jsonService.Deserialize<PointCatalogResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<PointCatalogResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<PointCatalogResponse>(fileName, result);
 
             return result;
         }
@@ -318,7 +325,7 @@ namespace DalviDex.Logic.Services
             InitialParametersResponse result = jsonService.Deserialize<InitialParametersResponse>(stringResult);
             result.HttpResponse = response;
 
-            if (isAnonymous)
+            if (isAnonymous && response.IsSuccessStatusCode)
                 await fileService.SaveAsync<InitialParametersResponse>(fileName, result);
 
             return result;
@@ -352,7 +359,8 @@ namespace DalviDex.Logic.Services
             CitiesResponse result = jsonService.Deserialize<CitiesResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<CitiesResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<CitiesResponse>(fileName, result);
 
             return result;
         }
@@ -381,7 +389,8 @@ namespace DalviDex.Logic.Services
             SegmentsResponse result = jsonService.Deserialize<SegmentsResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<SegmentsResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<SegmentsResponse>(fileName, result);
 
             return result;
         }
@@ -410,7 +419,8 @@ namespace DalviDex.Logic.Services
             NotificationCategoryResponse result = jsonService.Deserialize<NotificationCategoryResponse>(stringResult);
             result.HttpResponse = response;
 
-            await fileService.SaveAsync<NotificationCategoryResponse>(fileName, result);
+            if (response.IsSuccessStatusCode)
+                await fileService.SaveAsync<NotificationCategoryResponse>(fileName, result);
 
             return result;
         }
@@ -656,7 +666,7 @@ namespace DalviDex.Logic.Services
 
         public async Task<ResponseBase> ResetPassword(string email)
         {
-            string url = string.Format(settingsService.GetSetting("RecoverPasswordEndpoint"), email);
+            string url = string.Format(settingsService.GetSetting("RecoverPasswordEndpoint"), Uri.EscapeDataString(email));
             var response = await restClientService.GetAsync(url);
 
             if (response.Content == null)

@@ -46,7 +46,7 @@ namespace DalviDex.Logic.Services
             }
             catch(Exception ex)
             {
-                return ex.Message;
+                return null;
             }
         }
 

@@ -245,10 +245,7 @@ namespace DalviDex.Logic.Services
             var shoppingProducts = await database.Table<ShoppingProduct>().ToListAsync();
             var shoppingProductsTable = shoppingProducts;
 
-            // Only the first shopping list row is read here, so at most one list is removed by
-            // this call; the product loop above already clears every product row regardless of
-            // list.
-            var shopping = await database.Table<ShoppingList>().FirstOrDefaultAsync();
+            var shopping = await database.Table<ShoppingList>().ToListAsync();
             var shoppingList = shopping;
 
             if (favortiesTable.Any())
@@ -269,9 +266,9 @@ namespace DalviDex.Logic.Services
                 }
             }
 
-            if (shoppingList != null)
+            foreach (var list in shoppingList)
             {
-                await RemoveShoppingList(shoppingList.Id);
+                await RemoveShoppingList(list.Id);
             }
 
         }

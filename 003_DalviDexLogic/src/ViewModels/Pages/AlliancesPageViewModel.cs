@@ -104,9 +104,9 @@ namespace DalviDex.Logic.ViewModels.Pages
             try
             {
                 // A new collection replaces the old one before the request, so a failed load
-                // leaves an empty list; because the property raises no change notification, a
-                // bound view keeps its old reference.
+                // leaves an empty list.
                 this.Alliances = new ObservableCollection<ContentViewModel>();
+                this.RaisePropertyChanged("Alliances");
                 this.dialogService.ShowProgress();
                 AlliancesResponse response = await this.apiService.GetAlliances();
                 if (response.Result != null && response.Result.HasErrors)

@@ -153,10 +153,9 @@ namespace DalviDex.Logic.ViewModels.Pages
                         {
                             await dialogService.ShowMessage(MessagesHelper.GetMessage(response.Result, settingsService), settingsService.GetResource("ApplicationName"));
 
-                            // Only the first message's code is parsed. Enum.Parse throws on a code
-                            // that is not an ErrorCode name, and the outer catch then shows a
-                            // second, generic message.
-                            if ((ErrorCode)Enum.Parse(typeof(ErrorCode), response.Result.Messages.First().Code) == ErrorCode.ClientNotRegistered)
+                            // Only the first message's code is parsed; a code that is not an
+                            // ErrorCode name does not lead to the sign-up.
+                            if (Enum.TryParse(response.Result.Messages.First().Code, out ErrorCode code) && code == ErrorCode.ClientNotRegistered)
                             {
                                 this.navigationService.NavigateTo("SignUp");
                             }

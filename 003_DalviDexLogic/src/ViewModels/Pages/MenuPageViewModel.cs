@@ -314,8 +314,7 @@ namespace DalviDex.Logic.ViewModels.Pages
 
             if (response.Result != null && response.Result.HasErrors)
             {
-                // Throws an exception with no message. Callers here do not catch it, so it goes up
-                // through Navigate or Logout.
+                // Throws an exception with no message; Navigate and Logout catch it.
                 throw new Exception();
             }
 
@@ -444,9 +443,17 @@ namespace DalviDex.Logic.ViewModels.Pages
             if (pageName == "LocationSettings")
             {
                 // Cities are loaded first, and then the method still falls through and navigates
-                // to the same page. A failure while loading throws out of this async void method
-                // before it navigates.
-                await LoadCities();
+                // to the same page. A failure while loading shows the generic error and does not
+                // navigate.
+                try
+                {
+                    await LoadCities();
+                }
+                catch
+                {
+                    await dialogService.ShowMessage(settingsService.GetResource("UnexpectedErrorMessage"), settingsService.GetResource("ApplicationName"));
+                    return;
+                }
             }
             else if (MyAccountMenuOptions != null)
             {
@@ -521,8 +528,15 @@ namespace DalviDex.Logic.ViewModels.Pages
 
                     // LoadCities runs after User is cleared, so CurrentLocation resolves against
                     // the cleared IdCity. It runs before the menu is rebuilt with the anonymous
-                    // options.
-                    await LoadCities();
+                    // options, which is rebuilt even when the cities cannot be loaded.
+                    try
+                    {
+                        await LoadCities();
+                    }
+                    catch
+                    {
+                        await dialogService.ShowMessage(settingsService.GetResource("UnexpectedErrorMessage"), settingsService.GetResource("ApplicationName"));
+                    }
 
                     LoadMenuOptions();
 

@@ -83,9 +83,10 @@ namespace DalviDex.Logic.ViewModels.Pages
                 {
                     var savedCategories = this.settingsService.GetStorageValue<string>("NotificationsCategories", null);
 
-                    // With nothing stored, turning on marks every loaded category as registered.
-                    // Categories loaded later are not affected.
-                    if (string.IsNullOrEmpty(savedCategories))
+                    // With nothing stored (or the empty list that disabling saves), turning on
+                    // marks every loaded category as registered. Categories loaded later are not
+                    // affected.
+                    if (string.IsNullOrEmpty(savedCategories) || savedCategories == "[]")
                     {
                         foreach (var savedCategory in this.NotificationsCategories)
                         {
@@ -155,7 +156,7 @@ namespace DalviDex.Logic.ViewModels.Pages
 
             RegisterNotifications();
             // Saving categories after HasNotificationsEnabled is set stores an empty list when
-            // disabled. The next enable then finds "[]" rather than an empty string.
+            // disabled; the next enable and the next load read "[]" as nothing stored.
             SaveCategories();
             SaveNotificationStatusMetric();
 

@@ -387,6 +387,7 @@ namespace DalviDex.Logic.ViewModels.Pages
                     else
                     {
                         await this.dialogService.ShowMessage(string.Format(this.settingsService.GetResource("SuccessfulRedemptionMessage"), this.TotalPointsRedeemed.ToString("N0", new CultureInfo("es-CO"))), this.settingsService.GetResource("ApplicationName"));
+                        this.Redeeming = false;
                         this.redemptionPage.SelectedRedemption = new RedemptionViewModel();
                         ViewModelHelper.SetRedemption(this.redemptionPage.SelectedRedemption, response.Redemption, this.GetRedemptionTexts());
                         this.navigationService.NavigateTo("Main");
