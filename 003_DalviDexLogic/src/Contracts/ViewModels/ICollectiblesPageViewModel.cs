@@ -1,5 +1,6 @@
 using DalviDex.Logic.ViewModels.Domain;
 using System;
+using System.Threading.Tasks;
 
 namespace DalviDex.Logic.Contracts.ViewModels
 {
@@ -32,7 +33,7 @@ namespace DalviDex.Logic.Contracts.ViewModels
         /// <summary>
         /// Obtiene el detalle del producto/carta seleccionada
         /// </summary>
-        void GetCollectibleCards();
+        Task GetCollectibleCards();
         
         /// <summary>
         /// Obtiene los coleccionables seleccionados

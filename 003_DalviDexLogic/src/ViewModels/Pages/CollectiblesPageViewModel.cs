@@ -20,6 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 
 #endregion
@@ -166,10 +167,9 @@ namespace DalviDex.Logic.ViewModels.Pages
                     // Stickers collected starts at 0 here; GetCollectibleCards fills in the real
                     // count.
                     ViewModelHelper.SetCollectibleCards(this.selectedCollectible, response.Collectibles.FirstOrDefault(), 0);
-                    // Not awaited (async void), so the finally below can hide the progress while
-                    // the cards are still loading; GetCollectibleCards shows and hides its own
-                    // progress.
-                    this.GetCollectibleCards();
+                    // Awaited, so the finally below hides the progress only once the cards have
+                    // loaded; GetCollectibleCards shows and hides its own progress.
+                    await this.GetCollectibleCards();
                     return;
                 }
 
@@ -190,7 +190,7 @@ namespace DalviDex.Logic.ViewModels.Pages
         /// <summary>
         /// Loads the cards of SelectedCollectible and lays the stickers out in pages.
         /// </summary>
-        public async void GetCollectibleCards()
+        public async Task GetCollectibleCards()
         {
             try
             {
