@@ -44,7 +44,7 @@ namespace DalviDex.Logic.Services
                 byte[] resultBuffer = WinRTCrypto.CryptographicEngine.Decrypt(symmetricKey, buffer, null);
                 return Encoding.UTF8.GetString(resultBuffer, 0, resultBuffer.Length);
             }
-            catch(Exception ex)
+            catch(Exception)
             {
                 return null;
             }

@@ -314,7 +314,7 @@ namespace DalviDex.Logic.ViewModels.Pages
 
             if (response.Result != null && response.Result.HasErrors)
             {
-                // Throws an exception with no message; Navigate and Logout catch it.
+                // Throws an exception with no message, which the callers catch.
                 throw new Exception();
             }
 
