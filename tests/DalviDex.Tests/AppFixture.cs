@@ -37,7 +37,7 @@ namespace DalviDex.Tests
             };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "ApiServer.dll"));
             start.ArgumentList.Add("--settings");
-            start.ArgumentList.Add(Path.Combine(RepoRoot(), "003_DalviDexLogic", "src", "Resources", "AppConfigurations.resx"));
+            start.ArgumentList.Add(Path.Combine(RepoRoot(), "DalviDex.Logic", "src", "Resources", "AppConfigurations.resx"));
             start.ArgumentList.Add("--token-seconds");
             start.ArgumentList.Add(tokenSeconds.ToString());
             process = Process.Start(start);
