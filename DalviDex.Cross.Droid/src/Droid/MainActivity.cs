@@ -127,8 +127,7 @@ namespace DalviDex.Cross.Droid
         public void ShowProgressDialog()
         {
             RunOnUiThread(() => {
-                string message = "Por favor espere...";
-                progressDialog.SetMessage(message);
+                progressDialog.SetMessage("Por favor espere...");
                 progressDialog.Show();
             });
         }
@@ -155,12 +154,12 @@ namespace DalviDex.Cross.Droid
             if (keyCode == Keycode.Back)
             {
                 // A missing navigator counts as an empty stack.
-                var notCurrentCount = App.Navigator == null ? 0 : App.Navigator.Navigation.NavigationStack.Count;
+                var navigationCount = App.Navigator == null ? 0 : App.Navigator.Navigation.NavigationStack.Count;
                 var modalCount = App.ModalNavigator == null ? 0 : App.ModalNavigator.Navigation.ModalStack.Count;
 
                 // Back asks to exit only on the root page with no modal open. Otherwise normal
                 // back navigation runs.
-                if (notCurrentCount <= 1 && modalCount <= 0)
+                if (navigationCount <= 1 && modalCount <= 0)
                 {
                     //salir
                     AlertDialog.Builder alert = new AlertDialog.Builder(this);

@@ -34,10 +34,9 @@ namespace DalviDex.Cross.Shared
                 // The default completion option buffers the whole body before returning, so the
                 // response stays readable after the client is disposed. The caller owns the
                 // response.
-                var result = await client.PostAsync(
+                return await client.PostAsync(
                     serviceUrl,
                     new StringContent(json, Encoding.UTF8, "application/json"));
-                return result;
             }
         }
 
@@ -55,10 +54,9 @@ namespace DalviDex.Cross.Shared
                     }
                 }
 
-                var result = await client.PutAsync(
+                return await client.PutAsync(
                     serviceUrl,
                     new StringContent(json, Encoding.UTF8, "application/json"));
-                return result;
             }
         }
 
@@ -75,9 +73,8 @@ namespace DalviDex.Cross.Shared
                 }
                 // new Uri throws on a relative or malformed URL, because this client has no
                 // BaseAddress.
-                var result = await client.GetAsync(
+                return await client.GetAsync(
                     new Uri(serviceUrl));
-                return result;
 
             }
         }
@@ -94,8 +91,7 @@ namespace DalviDex.Cross.Shared
                         client.DefaultRequestHeaders.Add(header.Key, header.Value);
                     }
                 }
-                var result = await client.DeleteAsync(serviceUrl);
-                return result;
+                return await client.DeleteAsync(serviceUrl);
 
             }
         }
