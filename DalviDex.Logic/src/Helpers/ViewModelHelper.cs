@@ -69,7 +69,7 @@ namespace DalviDex.Logic.Helpers
             userViewModel.DocumentType = (Enumerations.DocumentType)user.DocumentType;
             userViewModel.HasNotificationsEnabled = user.FlagNotifications;
             // A missing city is stored as 0, which GetUser maps back to null.
-            userViewModel.IdCity = user.IdCity.HasValue ? user.IdCity.Value : 0;
+            userViewModel.IdCity = user.IdCity ?? 0;
             userViewModel.UserTemp = user.UserTemp;
             // When there is no segment, a placeholder client type with Id -1 and empty texts is
             // used, so bindings never see null.
@@ -203,11 +203,7 @@ namespace DalviDex.Logic.Helpers
                         Image = sweepstake.Image, 
                         PointsByUnit = sweepstake.PointsValue,
                         Type = Enumerations.ContentType.Raffle, 
-                        AvailableWithPoints = points == 0
-                            ? false
-                            : points >= sweepstake.PointsValue
-                            ? true
-                            : false
+                        AvailableWithPoints = points != 0 && points >= sweepstake.PointsValue
                     });
                 }
             }
@@ -451,11 +447,7 @@ namespace DalviDex.Logic.Helpers
             contentViewModel.IsFeatured = alliance.IsFeatured;
             contentViewModel.Reedemable = alliance.Reedemable;
             // Same availability rule as the lists: zero points always means false.
-            contentViewModel.AvailableWithPoints = points == 0
-                ? false
-                : points >= alliance.PointsValue
-                ? true
-                : false;
+            contentViewModel.AvailableWithPoints = points != 0 && points >= alliance.PointsValue;
         }
 
         internal static void SetSweepstake(ContentViewModel contentViewModel, Sweepstake sweepstake, int points)
@@ -477,11 +469,7 @@ namespace DalviDex.Logic.Helpers
             contentViewModel.TermsConditions = sweepstake.TermsConditions;
             contentViewModel.Title = sweepstake.Title;
             contentViewModel.Type = Enumerations.ContentType.Raffle;
-            contentViewModel.AvailableWithPoints = points == 0
-                ? false
-                : points >= sweepstake.PointsValue
-                ? true
-                : false;
+            contentViewModel.AvailableWithPoints = points != 0 && points >= sweepstake.PointsValue;
         }
 
         /// <summary>
@@ -493,7 +481,7 @@ namespace DalviDex.Logic.Helpers
             int counter = 0;
             foreach (var coupon in coupons)
             {
-                var o = new ContentViewModel
+                var item = new ContentViewModel
                 {
                     Title = coupon.Shop,
                     Content = coupon.Name,
@@ -517,19 +505,19 @@ namespace DalviDex.Logic.Helpers
                 // "ABCDEFGHIJ" becomes "ABCD EFGH IJ". A code whose length is a multiple of 4
                 // keeps a trailing space. The counter is reset for each coupon.
                 counter = 0;
-                StringBuilder b = new StringBuilder();
+                StringBuilder formattedCode = new StringBuilder();
                 // coupon.Code must not be null, or the foreach throws.
                 foreach (char c in coupon.Code)
                 {
-                    b.Append(c);
+                    formattedCode.Append(c);
                     if (++counter % 4 == 0)
                     {
-                        b.Append(' ');
+                        formattedCode.Append(' ');
                     }
                 }
                 // This overwrites the unformatted Code set in the initializer above.
-                o.Code = b.ToString();
-                collection.Add(o);
+                item.Code = formattedCode.ToString();
+                collection.Add(item);
             }
         }
 
@@ -549,11 +537,7 @@ namespace DalviDex.Logic.Helpers
                     Title = alliance.Title,
                     Type = Enumerations.ContentType.Alliance,
                     TermsConditions = alliance.TermsConditions,
-                    AvailableWithPoints = points == 0
-                    ? false
-                    : points >= alliance.PointsValue
-                    ? true
-                    : false,
+                    AvailableWithPoints = points != 0 && points >= alliance.PointsValue,
                 });
             }
         }
@@ -756,7 +740,7 @@ namespace DalviDex.Logic.Helpers
 
         internal static void SetUserPoints(UserViewModel user, ClientPointResponse clientPoint)
         {
-            user.PointsToExpire = clientPoint.PointsToExpire.HasValue ? clientPoint.PointsToExpire.Value : 0;
+            user.PointsToExpire = clientPoint.PointsToExpire ?? 0;
             user.PointsAvailable = clientPoint.PointsAvailable;
             user.PointsExpirationDate = clientPoint.PointsExpirationDate;
             // Records the time of this refresh on the device clock, in local time.
@@ -913,11 +897,7 @@ namespace DalviDex.Logic.Helpers
                     PointsByUnit = product.PointsValue,
                     Title = product.Title,
                     Type = Enumerations.ContentType.ProductCatalogPoints,
-                    AvailableWithPoints = points == 0
-                    ? false
-                    : points >= product.PointsValue
-                    ? true
-                    : false,
+                    AvailableWithPoints = points != 0 && points >= product.PointsValue,
                     IsFeatured = product.IsFeatured
                 });
             }
@@ -936,11 +916,7 @@ namespace DalviDex.Logic.Helpers
             contentViewModel.SocialNetworksLink = product.SocialNetworksLink;
             contentViewModel.ExternalLink = product.ExternalLink;
             contentViewModel.IsFeatured = product.IsFeatured;
-            contentViewModel.AvailableWithPoints = points == 0
-                    ? false
-                    : points >= product.PointsValue
-                    ? true
-                    : false;
+            contentViewModel.AvailableWithPoints = points != 0 && points >= product.PointsValue;
         }
 
         internal static void CalculateStoresNearGeoPoint(double latitude, double longitude, int maxDistance, List<StoreViewModel> allStores, ObservableCollection<StoreViewModel> stores)
@@ -969,10 +945,9 @@ namespace DalviDex.Logic.Helpers
         /// </summary>
         internal static LocationViewModel CalculateCityNearGeoPoint(double latitude, double longitude, ObservableCollection<LocationViewModel> collection)
         {
-            var result = new List<LocationViewModel>(collection);
             // Only cities with latitude above zero are considered. Cities with zero or
             // southern-hemisphere coordinates never match.
-            result = result.Where(x => x.Latitude > 0).ToList();
+            var result = collection.Where(x => x.Latitude > 0).ToList();
             foreach (LocationViewModel city in result)
             {
                 // This writes Distance onto the LocationViewModel objects that the passed
@@ -1005,13 +980,11 @@ namespace DalviDex.Logic.Helpers
             // Mean Earth radius in kilometres; every distance this method returns is in the same
             // unit.
             int R = 6371;
-            // Despite its name, this holds the longitude difference in radians and feeds the
-            // longitude term of the formula.
-            double dLat = ToRadians(long1 - long2);
+            double dLon = ToRadians(long1 - long2);
             // The sine is divided by 2 after being taken, not applied to half the angle. The
             // result therefore differs from the textbook haversine, and callers compare it against
             // thresholds as it stands.
-            double a = Math.Sqrt(Math.Pow((Math.Sin(ToRadians((lat1 - lat2))) / 2), 2) + Math.Cos(ToRadians(lat1)) * Math.Cos(ToRadians(lat2)) * Math.Pow(Math.Sin(dLat) / 2, 2));
+            double a = Math.Sqrt(Math.Pow((Math.Sin(ToRadians((lat1 - lat2))) / 2), 2) + Math.Cos(ToRadians(lat1)) * Math.Cos(ToRadians(lat2)) * Math.Pow(Math.Sin(dLon) / 2, 2));
             // Atan2(a, sqrt(1 - a)) becomes NaN when a exceeds 1. A NaN distance fails every <=
             // test, and OrderBy places NaN first.
             return R * 2 * Math.Atan2(a, Math.Sqrt(1 - a));

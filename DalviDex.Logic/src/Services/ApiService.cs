@@ -626,11 +626,11 @@ namespace DalviDex.Logic.Services
             const int iterationCount = 1000;
 
             string salt = cryptographyService.CreateSalt(16);
-            byte[] state = cryptographyService.GetBytes(salt);
+            byte[] saltBytes = cryptographyService.GetBytes(salt);
 
             // The private key is derived afresh from a new salt on every call, so each call
             // produces a different key pair and replaces the stored shared key.
-            string clientPrivateKey = cryptographyService.CreateDerivedKey(settingsService.GetSetting("OuterStrength"), state, 32, iterationCount);
+            string clientPrivateKey = cryptographyService.CreateDerivedKey(settingsService.GetSetting("OuterStrength"), saltBytes, 32, iterationCount);
 
             // BitConverter.ToString yields upper-case hex pairs joined by hyphens. For example,
             // bytes { 0x0A, 0xFF } become "0A-FF", and that text is what the server receives as
@@ -807,10 +807,9 @@ namespace DalviDex.Logic.Services
         /// </summary>
         public async Task<ResponseBase> SaveCity(int cityId)
         {
-            var sid = cityId.ToString();
-            var sharedKey = settingsService.GetSetting("SaveClientCityEndPoint") + sid;
+            var url = settingsService.GetSetting("SaveClientCityEndPoint") + cityId.ToString();
 
-            var response = await restClientService.PutAsync<int>(sharedKey, cityId);
+            var response = await restClientService.PutAsync<int>(url, cityId);
 
             if (response.Content == null)
                 return new ResponseBase() { Result = GetDefaultError(), HttpResponse = GetBadRequestResponse() };
@@ -1003,11 +1002,7 @@ namespace DalviDex.Logic.Services
         /// </summary>
         public async Task<T> GetCache<T>(string fileName)
         {
-            T result = await fileService.LoadAsync<T>(fileName);
-            if (result == null)
-                return default(T);
-
-            return result;
+            return await fileService.LoadAsync<T>(fileName);
         }
     }
 }

@@ -240,17 +240,14 @@ namespace DalviDex.Logic.Services
         public async Task DeleteTables()
         {
             var favorites = await database.Table<FavoritePromotion>().ToListAsync();
-            var favortiesTable = favorites;
 
             var shoppingProducts = await database.Table<ShoppingProduct>().ToListAsync();
-            var shoppingProductsTable = shoppingProducts;
 
-            var shopping = await database.Table<ShoppingList>().ToListAsync();
-            var shoppingList = shopping;
+            var shoppingLists = await database.Table<ShoppingList>().ToListAsync();
 
-            if (favortiesTable.Any())
+            if (favorites.Any())
             {
-                foreach (var favorite in favortiesTable)
+                foreach (var favorite in favorites)
                 {
                     // Each call deletes every favourite sharing that PromotionId, so duplicates
                     // are removed on the first pass and later passes for the same id find nothing.
@@ -258,15 +255,15 @@ namespace DalviDex.Logic.Services
                 }
             }
 
-            if (shoppingProductsTable.Any())
+            if (shoppingProducts.Any())
             {
-                foreach (var product in shoppingProductsTable)
+                foreach (var product in shoppingProducts)
                 {
                     await RemoveShoppingProduct(product.Id);
                 }
             }
 
-            foreach (var list in shoppingList)
+            foreach (var list in shoppingLists)
             {
                 await RemoveShoppingList(list.Id);
             }

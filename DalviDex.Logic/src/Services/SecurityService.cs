@@ -46,13 +46,13 @@ namespace DalviDex.Logic.Services
         {
             try
             {
-                var expiresInLong = settingsService.GetStorageValue("ExpirationTime", default(DateTime));
+                var expirationTime = settingsService.GetStorageValue("ExpirationTime", default(DateTime));
                 var userIdentified = await fileService.FileExists("User");
                 var fileExists = await fileService.FileExists("Token");
 
                 // A token is requested when the stored expiry has passed or no token file exists;
                 // an unset expiry defaults to DateTime.MinValue, which always counts as expired.
-                if (expiresInLong.ToLocalTime() <= DateTime.Now || !fileExists)
+                if (expirationTime.ToLocalTime() <= DateTime.Now || !fileExists)
                 {
                     if (networkService.IsNetworkAvailable)
                     {
@@ -90,8 +90,8 @@ namespace DalviDex.Logic.Services
                         url = apiRoot + settingsService.GetSetting("GetAnonymousTokenEndpoint");
                         // The anonymous token request posts no body; only the headers identify
                         // site and device.
-                        var re = await httpClientService.PostAsync<object>(url, null, headers);
-                        return await SaveToken(re);
+                        var anonymousResult = await httpClientService.PostAsync<object>(url, null, headers);
+                        return await SaveToken(anonymousResult);
                     }
                     return new TokenResponse
                     {
