@@ -86,7 +86,7 @@ namespace DalviDex.Logic.Services
         }
 
 
-        public List<MenuItem> GetPointsMenuOptionsMenuOptions()
+        public List<MenuItem> GetPointsMenuOptions()
         {
             var jsonFile = settingsService.GetSetting("PointsMenuOptionsSource");
             return jsonService.Deserialize<List<MenuItem>>(jsonFile);

@@ -37,7 +37,7 @@ namespace DalviDex.Logic.Contracts.Services
         /// <summary>
         /// Obtener las opciones de puntos.
         /// </summary>
-        List<MenuItem> GetPointsMenuOptionsMenuOptions();
+        List<MenuItem> GetPointsMenuOptions();
 
         /// <summary>
         /// Obtener las opciones de mi cuenta.

@@ -50,7 +50,7 @@ namespace DalviDex.Logic.ViewModels.Domain
             this.barCodeService = ServiceLocator.Current.GetInstance<IBarcodeService>();
             this.navigationService = ServiceLocator.Current.GetInstance<ILocalNavigationService>();
 
-            this.redemptionsPage.IsSendEmailPopUpOpen = true; ;
+            this.redemptionsPage.IsSendEmailPopUpOpen = true;
             // This assumes a redemption is already selected on the redemptions page. If it is not,
             // the next line throws on a null reference.
             this.redemptionsPage.SelectedRedemption.SelectedParticipation = this;

@@ -172,7 +172,7 @@ namespace DalviDex.Logic.ViewModels.Domain
 		{
 			// Each read of the property returns a new RelayCommand, so the view gets a different
 			// command instance every time it binds.
-			get { return new RelayCommand(this.AreTermsVisible); }
+			get { return new RelayCommand(this.ShowTerms); }
 		}
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace DalviDex.Logic.ViewModels.Domain
         /// <summary>
         /// Opens the terms and conditions of the redemption
         /// </summary>
-        private void AreTermsVisible()
+        private void ShowTerms()
         {
             // The terms page is resolved again here rather than reused from the constructor, so
             // whatever instance the locator hands out now is the one that receives the terms.

@@ -210,8 +210,8 @@ namespace DalviDex.Logic.ViewModels.Pages
             this.DeliveryPhones = new ObservableCollection<DeliveryPhoneViewModel>();
             List<DeliveryPhone> deliveryPhones = this.localDataService.GetDeliveryPhones();
             // The cities title is passed in as a label for the list.
-            string cities = this.settingsService.GetResource("CitiesTitle");
-            ViewModelHelper.SetDeliveryPhones(this.DeliveryPhones, deliveryPhones, cities);
+            string citiesTitle = this.settingsService.GetResource("CitiesTitle");
+            ViewModelHelper.SetDeliveryPhones(this.DeliveryPhones, deliveryPhones, citiesTitle);
         }
 
         #endregion

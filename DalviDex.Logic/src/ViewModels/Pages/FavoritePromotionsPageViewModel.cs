@@ -41,9 +41,9 @@ namespace DalviDex.Logic.ViewModels.Pages
             // returns only current promotions.
             await this.DeleteOverduePromotions(promotions);
 
-            var previousPromotions = await this.localDataService.GetFavoritePromotions();
+            var currentPromotions = await this.localDataService.GetFavoritePromotions();
 
-            ViewModelHelper.SetFavorites(previousPromotions, this.Favorites);
+            ViewModelHelper.SetFavorites(currentPromotions, this.Favorites);
 
             this.RaisePropertyChanged("Favorites");
         }

@@ -246,7 +246,7 @@ namespace DalviDex.Logic.ViewModels.Pages
 
             PointsOptions = new ObservableCollection<MenuItemViewModel>();
 
-            menuOptions = localDataService.GetPointsMenuOptionsMenuOptions();
+            menuOptions = localDataService.GetPointsMenuOptions();
 
             ViewModelHelper.SetMenuOptions(PointsOptions, menuOptions, User, null);
         }

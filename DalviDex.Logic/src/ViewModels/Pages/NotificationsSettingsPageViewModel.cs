@@ -88,9 +88,9 @@ namespace DalviDex.Logic.ViewModels.Pages
                     // affected.
                     if (string.IsNullOrEmpty(savedCategories) || savedCategories == "[]")
                     {
-                        foreach (var savedCategory in this.NotificationsCategories)
+                        foreach (var category in this.NotificationsCategories)
                         {
-                            savedCategory.IsRegistered = true;
+                            category.IsRegistered = true;
                         }
                     }
                     else

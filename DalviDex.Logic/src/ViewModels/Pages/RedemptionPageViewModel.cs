@@ -40,7 +40,7 @@ namespace DalviDex.Logic.ViewModels.Pages
 
         private IMetricsCollectorService metricsCollectorService;
 
-        private IRedemptionsPageViewModel redemptionPage;
+        private IRedemptionsPageViewModel redemptionsPage;
 
         private ICryptographyService cryptographyService;
 
@@ -178,7 +178,7 @@ namespace DalviDex.Logic.ViewModels.Pages
 
         #region Public Methods
 
-        public RedemptionPageViewModel(ILocalNavigationService navigationService, IDialogService dialogService, ISettingsService settingsService, IApiService apiService, IMenuPageViewModel menuPage, IMetricsCollectorService metricsCollectorService, IRedemptionsPageViewModel redemptionPage, ICryptographyService cryptographyService)
+        public RedemptionPageViewModel(ILocalNavigationService navigationService, IDialogService dialogService, ISettingsService settingsService, IApiService apiService, IMenuPageViewModel menuPage, IMetricsCollectorService metricsCollectorService, IRedemptionsPageViewModel redemptionsPage, ICryptographyService cryptographyService)
         {
             this.navigationService = navigationService;
             this.dialogService = dialogService;
@@ -186,7 +186,7 @@ namespace DalviDex.Logic.ViewModels.Pages
             this.apiService = apiService;
             this.menuPage = menuPage;
             this.metricsCollectorService = metricsCollectorService;
-            this.redemptionPage = redemptionPage;
+            this.redemptionsPage = redemptionsPage;
             this.cryptographyService = cryptographyService;
 
             this.RedemptionNumbers = new ObservableCollection<RedemptionViewModel>();
@@ -355,8 +355,8 @@ namespace DalviDex.Logic.ViewModels.Pages
                         // culture, so 12500 shows as "12.500".
                         await this.dialogService.ShowMessage(string.Format(this.settingsService.GetResource("SuccessfulRedemptionMessage"), this.TotalPointsRedeemed.ToString("N0", new CultureInfo("es-CO"))), this.settingsService.GetResource("ApplicationName"));
                         this.Redeeming = false;
-                        this.redemptionPage.SelectedRedemption = new RedemptionViewModel();
-                        ViewModelHelper.SetRedemption(this.redemptionPage.SelectedRedemption, response.Redemption, this.GetRedemptionTexts());
+                        this.redemptionsPage.SelectedRedemption = new RedemptionViewModel();
+                        ViewModelHelper.SetRedemption(this.redemptionsPage.SelectedRedemption, response.Redemption, this.GetRedemptionTexts());
                         // Navigating to Main first and then RedemptionDetail puts the detail
                         // screen on top of the main page instead of on top of the redemption
                         // pages.
@@ -388,8 +388,8 @@ namespace DalviDex.Logic.ViewModels.Pages
                     {
                         await this.dialogService.ShowMessage(string.Format(this.settingsService.GetResource("SuccessfulRedemptionMessage"), this.TotalPointsRedeemed.ToString("N0", new CultureInfo("es-CO"))), this.settingsService.GetResource("ApplicationName"));
                         this.Redeeming = false;
-                        this.redemptionPage.SelectedRedemption = new RedemptionViewModel();
-                        ViewModelHelper.SetRedemption(this.redemptionPage.SelectedRedemption, response.Redemption, this.GetRedemptionTexts());
+                        this.redemptionsPage.SelectedRedemption = new RedemptionViewModel();
+                        ViewModelHelper.SetRedemption(this.redemptionsPage.SelectedRedemption, response.Redemption, this.GetRedemptionTexts());
                         this.navigationService.NavigateTo("Main");
                         this.navigationService.NavigateTo("RedemptionDetail");
                         await this.menuPage.GetUserPoints(false);

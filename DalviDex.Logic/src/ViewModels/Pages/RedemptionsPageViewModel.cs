@@ -112,13 +112,13 @@ namespace DalviDex.Logic.ViewModels.Pages
         /// </summary>
         public ICommand ShowTermsCommand
         {
-            get { return new RelayCommand(AreTermsVisible); }
+            get { return new RelayCommand(ShowTerms); }
         }
 
         /// <summary>
         /// Muestra los terminos y condiciones
         /// </summary>
-        private void AreTermsVisible()
+        private void ShowTerms()
         {
             // SelectedRedemption must be set before this command runs; with nothing selected this
             // line throws a null reference exception outside any try block.

@@ -196,12 +196,12 @@ namespace DalviDex.Logic.ViewModels.Pages
         }
 
         /// <summary>
-        /// Gets or sets the is document type selectetd.
+        /// Gets or sets whether no document type is selected.
         /// </summary>
         /// <value>
-        /// The is document type selectetd.
+        /// True when no document type is selected.
         /// </value>
-        public bool IsDocumentTypeSelectetd { get; set; }
+        public bool IsDocumentTypeNotSelected { get; set; }
 
         #endregion
 
@@ -229,7 +229,7 @@ namespace DalviDex.Logic.ViewModels.Pages
             {
                 // An empty document number or an unchosen document type asks the user for
                 // confirmation before registering.
-                if (IsDocumentEmpty || IsDocumentTypeSelectetd)
+                if (IsDocumentEmpty || IsDocumentTypeNotSelected)
                 {
                     var response = await this.dialogService.ShowMessage(this.settingsService.GetResource("SingnUpMessageText"), this.settingsService.GetResource("ApplicationName"), this.settingsService.GetResource("SingUpAcceptButtonText"), this.settingsService.GetResource("SingUpCancelButtonText"), null);
 
@@ -296,18 +296,18 @@ namespace DalviDex.Logic.ViewModels.Pages
         {
             // Both flags are reset on each run so a corrected field clears its warning.
             this.IsDocumentEmpty = false;
-            this.IsDocumentTypeSelectetd = false;
+            this.IsDocumentTypeNotSelected = false;
             if (string.IsNullOrEmpty(User.DocumentNumber))
             {
                 this.IsDocumentEmpty = true;
             }
             if (User.DocumentType == DocumentType.None)
             {
-                this.IsDocumentTypeSelectetd = true;
+                this.IsDocumentTypeNotSelected = true;
             }
             // Raised by hand because these properties are auto-properties with no change
             // notification.
-            this.RaisePropertyChanged("IsDocumentTypeSelectetd");
+            this.RaisePropertyChanged("IsDocumentTypeNotSelected");
             this.RaisePropertyChanged("IsDocumentEmpty");
 
             if (string.IsNullOrEmpty(this.User.Name))

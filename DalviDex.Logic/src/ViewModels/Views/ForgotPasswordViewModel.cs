@@ -198,8 +198,8 @@ namespace DalviDex.Logic.ViewModels.Views
 
             // The e-mail pattern is read from settings each time instead of being fixed in code,
             // so changing the setting changes what is accepted.
-            string match = this.settingsService.GetSetting("EmailRegularExpression");
-            if (!Regex.IsMatch(this.Email, match))
+            string emailRegularExpression = this.settingsService.GetSetting("EmailRegularExpression");
+            if (!Regex.IsMatch(this.Email, emailRegularExpression))
             {
                 this.ValidationErrors["Email"] = this.settingsService.GetResource("EmailValidationText");
             }

@@ -264,11 +264,10 @@ namespace DalviDex.Logic.ViewModels.Views
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // The exception is dropped on purpose; the user only ever sees the generic error
                 // message.
-                _ = ex;
                 await this.dialogService.ShowMessage(this.settingsService.GetResource("UnexpectedErrorMessage"), this.settingsService.GetResource("ApplicationName"));
             }
             finally
