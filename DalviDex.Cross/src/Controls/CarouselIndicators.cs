@@ -121,15 +121,15 @@ namespace DalviDex.Cross.Controls
 					{
 						indicators.Children[i].ClassId = "Unselected";
 
-						((indicators.Children[i] as Grid).Children[0] as View).IsVisible = false;
-						((indicators.Children[i] as Grid).Children[1] as View).IsVisible = true;
+						(indicators.Children[i] as Grid).Children[0].IsVisible = false;
+						(indicators.Children[i] as Grid).Children[1].IsVisible = true;
 					}
 					else if (indicators.Children[i].ClassId == "Unselected" && i == position)
 					{
 						indicators.Children[i].ClassId = "Selected";
 
-						((indicators.Children[i] as Grid).Children[0] as View).IsVisible = true;
-						((indicators.Children[i] as Grid).Children[1] as View).IsVisible = false;
+						(indicators.Children[i] as Grid).Children[0].IsVisible = true;
+						(indicators.Children[i] as Grid).Children[1].IsVisible = false;
 					}
 				}
 			}

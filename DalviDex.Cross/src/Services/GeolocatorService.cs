@@ -25,7 +25,7 @@ namespace DalviDex.Cross.Services
         public GeolocatorService()
         {
             CrossGeolocator.Current.PositionChanged += (sender, e) => PositionChanged?.Invoke(this, new PositionEventArgs(ToPosition(e.Position)));
-            CrossGeolocator.Current.PositionError += (sender, e) => PositionError?.Invoke(this, new PositionErrorEventArgs((GeolocationError)(int)e.Error));
+            CrossGeolocator.Current.PositionError += (sender, e) => PositionError?.Invoke(this, new PositionErrorEventArgs((GeolocationError)e.Error));
         }
 
         #endregion Constructores
